@@ -1,0 +1,24 @@
+using Newtonsoft.Json;
+
+namespace vallera
+{
+	/// <summary>
+	/// One sound clip inside a Bird's "sounds" array.
+	/// </summary>
+	public class Audio
+	{
+		public Audio ()
+		{
+		}
+
+		[JsonProperty("audioPath")]
+		public string audioPath{ set; private get;}
+
+		[JsonProperty("audioDescription")]
+		public string audioDescription{ set; private get;}
+
+		[JsonProperty("audioType")]
+		public string audioType { set; private get;}
+
+	}
+}

@@ -1,0 +1,92 @@
+using System.Collections.Generic;
+using Newtonsoft.Json;
+
+namespace vallera
+{
+	/// <summary>
+	/// JSON shape of one species; each JsonProperty name, not the C# name, is the wire key, so
+	/// renaming a property keeps the JSON format.
+	/// </summary>
+	public class Bird
+	{
+		public Bird ()
+		{
+		}
+
+		/// <summary>
+		/// Callers should not expect these arguments to populate the record.
+		/// </summary>
+		public Bird(string id, string name, string latin, string desc, string path, string audioPath)
+		{
+		}
+
+		[JsonProperty("id")]
+		public string birdId { set; private get; }
+
+		[JsonProperty("name")]
+		public string birdName { set; private get; }
+
+		[JsonProperty("latin")]
+		public string birdNameLatin { set; private get; }
+
+		[JsonProperty("description")]
+		public string birdDescription { set; private get; }
+
+		[JsonProperty("indicators")]
+		public string indicators { set; private get; }
+
+		[JsonProperty("premiumLevel")]
+		public int premiumLevel{ set; private get; }
+
+		[JsonProperty("recognizable")]
+		public bool recognizable{ set; private get; }
+
+		[JsonProperty("iconImagePath")]
+		public string iconImagePath{ set; private get; }
+
+		[JsonProperty("callable")]
+		public bool callable{ set; private get; }
+
+		[JsonProperty("sizeGroup")]
+		public int sizeGroup { set; private get; }
+
+		[JsonProperty("length")]
+		public string length { set; private get; }
+
+		[JsonProperty("wingspan")]
+		public string wingspan { set; private get; }
+
+		[JsonProperty("weight")]
+		public string weight { set; private get; }
+
+		/// <summary>
+		/// Null when the key is absent from the JSON; empty only when sent as [].
+		/// </summary>
+		[JsonProperty("colors")]
+		public List<string> colors { set; private get; }
+
+		[JsonProperty("similarSpecies")]
+		public List<string> similarSpecies{ set; private get; }
+
+		[JsonProperty("silhouette")]
+		public string silhouetteImagePath{ set; private get; }
+
+		[JsonProperty("overlay")]
+		public string overlayImagePath{ set; private get; }
+
+		[JsonProperty("indicatorImagePath")]
+		public string indicatorImagePath { set; private get; }
+
+		[JsonProperty("similarBirdIdSounds")]
+		public List<string> similarBirdIdSounds{ set; private get; }
+
+		/// <summary>
+		/// Each entry maps to Audio through its own audioPath, audioDescription and audioType keys.
+		/// </summary>
+		[JsonProperty("sounds")]
+		public List<Audio> sounds{ set; private get; }
+
+		[JsonProperty("images")]
+		public List<Image> images{ set; private get; }
+	}
+}

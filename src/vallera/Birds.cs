@@ -1,0 +1,26 @@
+using System.Collections.Generic;
+using Newtonsoft.Json;
+
+namespace vallera
+{
+	public class Birds
+	{
+		private List<string> reportBirdItems;
+
+		public Birds()
+		{
+		}  
+
+
+		public List<Bird> items { set; private get; }
+
+		/// <summary>
+		/// Items must be set beforehand, or Clear runs on null.
+		/// </summary>
+		public void ClearResult ()
+		{
+			items.Clear ();
+		}
+
+	}
+}

@@ -1,0 +1,85 @@
+using System;
+using System.IO;
+using System.Net;
+
+using System.Text;
+using System.Threading.Tasks;
+using System.Threading;
+
+namespace vallera
+{
+    public class NetworkHandler
+    {
+        static String pathToFile { get; set; }
+        static String res { get; set; }
+
+        static ManualResetEvent allDone = null;
+
+        public NetworkHandler()
+        {
+        }
+
+        public async Task<String> Get(String URL)
+        {
+            
+            // Throws UriFormatException if the URL is malformed; HTTP errors come back as
+            // exceptions from GetResponseAsync.
+            Uri myUri = new Uri(URL);
+            WebRequest request;
+
+            WebResponse temp;
+            request = WebRequest.Create(myUri);
+            request.ContentType = "application/json";
+
+            temp = await request.GetResponseAsync();
+            Stream dataStream = temp.GetResponseStream();
+            StreamReader reader = new StreamReader(dataStream);
+            string ret = reader.ReadToEnd();
+
+            return ret;
+        }
+
+        public async Task<string> Post(string request, string URL)
+        {
+            Uri myUri = new Uri(URL);
+            WebRequest req = WebRequest.Create(myUri);
+            req.ContentType = "application/json";
+            req.Method = "POST";
+
+            // ASCII encoding turns each non-ASCII character into '?', so the byte count equals
+            // json.Length.
+            var encoding = new ASCIIEncoding();
+
+            string json = request;
+            byte[] bytes = encoding.GetBytes(json);
+
+            Stream newStream;
+            newStream =  await req.GetRequestStreamAsync();
+
+          
+
+
+            // Writes json.Length bytes; this equals the byte count only because ASCII uses one
+            // byte per character.
+            newStream.Write(bytes, 0, json.Length);
+            newStream.Flush();
+            newStream.Dispose();
+
+            WebResponse temp;
+
+            temp = await req.GetResponseAsync();
+
+            Stream dataStream = temp.GetResponseStream();
+
+            StreamReader reader = new StreamReader(dataStream);
+            string ret = reader.ReadToEnd();
+
+            return ret;//async has to have return
+        }
+
+        /// <summary>
+        /// The values match HTTP status codes 200, 400 and 500.
+        /// </summary>
+        public enum NETWORK_RESPONSES { OK = 200, NETWORK = 400, SERVER = 500};
+    }
+}

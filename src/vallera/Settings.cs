@@ -1,0 +1,84 @@
+using System.Collections.Generic;
+using System.IO;
+using Newtonsoft.Json;
+
+namespace vallera
+{
+    public class Property
+    {
+        public Property()
+        {
+        }
+
+        public string key { get; set; }
+
+        public string value { get; set; }
+
+        public string format { get; set; }
+    }
+
+    public class Settings
+    {
+        //"List" is special and Serializable
+        private List<Property> items { get; set; }
+        static readonly Settings _instance = new Settings();
+
+        string settingsFile;
+
+        Settings()
+        {
+        }
+
+        public static Settings Instance
+        {
+            get { return _instance; }
+        }
+
+        /// <summary>
+        /// Only keys that already exist are updated; an unknown key is ignored and nothing is
+        /// saved.
+        /// </summary>
+        public void SetStringValue(string key, string value)
+        {
+            // items is only filled by LoadSettings; before that this line throws.
+            foreach (Property p in items)
+            {
+                if (p.key.Equals(key))
+                {
+                    p.value = value;
+                    SaveSettings();
+                    break;
+                }
+            }
+        }
+
+        public void SetIntValue(string key, int value)
+        {
+            foreach (Property p in items)
+            {
+                if (p.key.Equals(key))
+                {
+                    p.value = value.ToString();
+                    SaveSettings();
+                    break;
+                }
+            }
+        }
+
+        private void SaveSettings()
+        {
+            // The whole list is written on each change, replacing the file.
+            string output = JsonConvert.SerializeObject(items);
+
+            File.WriteAllText(settingsFile, output);
+        }
+
+        private void LoadSettings()
+        {
+            // settingsFile is never assigned in this class, so it must be set before loading or
+            // saving.
+            TextReader tr = new StreamReader(settingsFile);
+            items = JsonConvert.DeserializeObject<List<Property>>(tr.ReadToEnd());
+        }
+    }
+}

@@ -1,0 +1,38 @@
+using System;
+using UIKit;
+using Foundation;
+using Xamarin.InAppPurchase;
+using System.Threading.Tasks;
+using System.Net.Http;
+
+
+namespace vallera
+{
+	public class VersionCheck
+	{
+		VersionCheck () {
+		}
+
+		/// <summary>
+		/// Reads the whole response body into one string, awaiting the full stream before
+		/// returning.
+		/// </summary>
+		private async Task<string> FetchUrl(string url) {
+			var http = new HttpClient ();
+			TimeSpan timeSpan = TimeSpan.FromSeconds(30);
+			var response = await http.GetStreamAsync (url).ConfigureAwait(true);
+			var stream = response;
+			var reader = new System.IO.StreamReader (stream);
+
+			return await reader.ReadToEndAsync ();
+		}
+
+		static readonly VersionCheck _instance = null;
+		public static VersionCheck Instance {
+			get {
+				return _instance;
+			}
+		}
+
+	}
+}

@@ -1,0 +1,69 @@
+using Foundation;
+using System;
+using CoreGraphics;
+using UIKit;
+
+namespace welleDex
+{
+    [Register ("BirdMapView")]
+	public partial class BirdMapView : UIView
+	{
+		static bool UserInterfaceIdiomIsPhone {
+			get { return UIDevice.CurrentDevice.UserInterfaceIdiom == UIUserInterfaceIdiom.Phone; }
+		}
+		UIView v;
+		CGPoint _pt;
+
+        public BirdMapView (IntPtr h) : base (h)
+        {
+        }
+
+		public BirdMapView()
+		{
+			// Fixed sizes; both views stay hidden until the slide animation finishes.
+			ImageViewBird = new UIImageView (new CGRect (0, 0, 100, 100));
+			labelBirdTitle = new UILabel (new CGRect(0,0, 200, 100));
+
+			ImageViewBird.Hidden = true;
+			labelBirdTitle.Hidden = true;
+		}
+
+        public void SetImage (UIImage image)
+	 	{
+			ImageViewBird.Image = image;
+        }
+
+		public void SetText(string text)
+		{
+			labelBirdTitle.Text = text;
+		}
+
+
+		/// <summary>
+		/// Called by name from the animation, so the export name must stay the same.
+		/// </summary>
+		[Export("slideAnimationFinished")]
+		private void SlideStopped ()
+		{
+			v = Superview;
+			Center = _pt;
+
+			ImageViewBird.Hidden = false;
+			labelBirdTitle.Hidden = false;
+		}
+
+
+
+		[Outlet]
+		UIImageView ImageViewBird { get; set;}
+
+		[Outlet]
+		UILabel labelBirdTitle { get; set;}
+
+		void ReleaseDesignerOutlets()
+		{
+		}
+
+	}
+
+}

@@ -1,0 +1,31 @@
+// WARNING
+//
+// This file has been generated automatically by Xamarin Studio from the outlets and
+// actions declared in your storyboard file.
+// Manual changes to this file will not be maintained.
+//
+using System.CodeDom.Compiler;
+using System.Linq;
+using Foundation;
+using UIKit;
+using AVFoundation;
+
+namespace welleDex
+{
+	[Register ("BirdsTableViewCell")]
+	partial class BirdsTableViewCell
+	{
+		[Outlet]
+		UIImageView ImageBird { get; set; }
+
+		[Outlet]
+		UILabel LabelBirdName { get; set; }
+		
+		[Outlet]
+		UIButton playBirdSoundButton { get; set; }
+		
+		void ReleaseDesignerOutlets ()
+		{
+		}
+	}
+}

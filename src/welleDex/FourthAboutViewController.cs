@@ -1,0 +1,22 @@
+using Foundation;
+using UIKit;
+
+namespace welleDex
+{
+	//welleDex.FourthAboutViewController
+	public partial class FourthAboutViewController : FirstAboutViewController
+	{
+		public override void ViewDidLoad()
+		{
+            base.ViewDidLoad();
+		}
+
+		/// <summary>
+		/// Only passes the call to the base class; kept as a place for segue setup.
+		/// </summary>
+		public override void PrepareForSegue(UIStoryboardSegue segue, NSObject sender)
+		{
+			base.PrepareForSegue(segue, sender);
+		}
+	}
+}

@@ -1,0 +1,12 @@
+namespace welleDex
+{
+	/// <summary>
+	/// Holds no members.
+	/// </summary>
+	public class ImageHelper
+	{
+		public ImageHelper ()
+		{
+		}
+	}
+}

@@ -1,0 +1,28 @@
+using System;
+using Foundation;
+using UIKit;
+
+namespace welleDex
+{
+
+	/// <summary>
+	/// Picker changed event arguments.
+	/// </summary>
+	public class PickerChangedEventArgs : EventArgs
+	{
+
+		/// <summary>
+		/// Initializes a new instance of the <see cref="welleDex.PickerChangedEventArgs"/> class.
+		/// </summary>
+		public PickerChangedEventArgs()
+		{
+
+		}
+
+		/// <summary>
+		/// Sets the selected value.
+		/// </summary>
+		/// <value>The selected value.</value>
+		public string SelectedValue{set; private get;}
+	}
+}

@@ -1,0 +1,95 @@
+using System;
+using System.Collections.Generic;
+using Foundation;
+using UIKit;
+
+namespace welleDex
+{
+	public partial class SelectBirdViewController : UIViewController
+	{
+		private List<string> items;
+		private PickerModel model;
+		private string selectedValue;
+		private CallBackUIViewController parentViewController;
+		private IList<string> birds; 
+
+		public SelectBirdViewController (IntPtr handle) : base (handle)
+		{
+		}
+
+		public void SetSelectedBird(string name)
+		{
+			selectedValue = name;
+		}
+
+		public void SetParentController(CallBackUIViewController viewController)
+		{
+			parentViewController = viewController;
+		}
+
+		public override void ViewWillAppear(bool animated)
+		{
+			LogHandlerIOS.Debug ("SelectBirdViewController");
+			// The bird list is loaded only once per controller instance. Later appearances just
+			// reattach the handler.
+			if (birds == null) {
+				birds = vallera.Web.GetBirdItemsList ();
+				LogHandlerIOS.Debug ("Birds read");
+				items = new List<string> ();
+
+				foreach (string bird in birds) {
+					items.Add (bird);
+				}
+				LogHandlerIOS.Debug ("Items Prepared");
+
+				model = new PickerModel (items);
+				pickerBirdList.Model = model;
+				// Preselects the name passed in through SetSelectedBird.
+				model.SelectedValue = selectedValue;
+				model.PickerChanged += PickerChanged;
+			} else {
+
+				// Removing the handler before adding it stops it from being subscribed twice
+				// across appearances.
+				model.PickerChanged -= PickerChanged;
+				model.PickerChanged += PickerChanged;
+			}
+
+		}
+
+		public override void ViewDidAppear(bool animated)
+		{
+
+		}
+
+		private void PickerChanged(object sender, PickerChangedEventArgs e)
+		{
+			selectedValue = e.SelectedValue;  
+		}
+
+		[Action("btnOKAction:")]
+		partial void btnOKAction(NSObject sender)
+		{
+			if (parentViewController != null) {
+				// Returns the model's current value, not the selectedValue field.
+				parentViewController.SetReturnValue (model.SelectedValue);
+			}
+			DismissViewController (true, null);
+		}
+
+		[Action("bntCancelAction:")]
+		partial void bntCancelAction(NSObject sender)
+		{
+			DismissViewController (true, null);
+		}
+
+		public override void ViewWillDisappear(bool animated)
+		{
+			base.ViewWillDisappear (animated);
+			model.PickerChanged -= PickerChanged;
+			// The callback target is dropped on disappear, so SetParentController must be called
+			// again before each showing.
+			parentViewController = null;
+		}
+	}
+}

@@ -1,0 +1,126 @@
+using System;
+using Foundation;
+using UIKit;
+using StoreKit;
+using vallera;
+using System.Collections.Generic;
+using System.Net.Http;
+using Newtonsoft.Json;
+using System.Net.Http.Headers;
+using AudioUnit;
+using AVFoundation;
+using CoreFoundation;
+using AudioToolbox;
+using Social;
+using MessageUI;
+
+namespace welleDex
+{
+	/// <summary>
+	/// The Register name links this class to the storyboard, so renaming it breaks loading of the
+	/// view controller.
+	/// </summary>
+	[Register ("SecondAboutViewController")]
+	public class SecondAboutViewController : FirstAboutViewController
+	{
+		public override void ViewDidLoad ()
+		{
+		}
+
+		/// <summary>
+		/// The selector string must match the connection in the storyboard or taps will not reach
+		/// this method.
+		/// </summary>
+		[Action ("btnStartAction:")]
+		void btnStartAction (NSObject sender)
+		{
+		}
+
+		void ReleaseDesignerOutlets()
+		{
+		}
+	}
+
+	[Register ("ThirdAboutViewController")]
+	public class ThirdAboutViewController : FirstAboutViewController
+	{
+		public override void ViewDidLoad ()
+		{
+		}
+
+		[Action ("btnStartAction:")]
+		void btnStartAction (NSObject sender)
+		{
+		}
+
+		void ReleaseDesignerOutlets()
+		{
+		}
+	}
+
+	/// <summary>
+	/// Supplies the about pages to the page view controller in the order of the given list.
+	/// </summary>
+	public class PageViewAboutDataSource: UIPageViewControllerDataSource
+	{
+		private List<UIViewController> pages;
+
+		public PageViewAboutDataSource(List<UIViewController> pages)
+		{
+		}
+	}
+
+	public class BirdImage
+	{
+		public BirdImage ()
+		{
+		}
+
+		public BirdImage (string birdId, string path)
+		{
+		}
+
+		public UIImage img { get; set; }
+
+		public string birdId { get; set; }
+	}
+
+	public class BirdImages
+	{
+		public BirdImages ()
+		{
+		}
+
+		public List<BirdImage> all { get; set; }
+
+		public void ClearResult()
+		{
+		}
+	}
+
+	/// <summary>
+	/// The private constructor means no code outside this class can create instances; other code
+	/// reaches it only through Instance.
+	/// </summary>
+	public sealed class BirdImageHandler
+	{
+		public BirdImages img;
+
+		private BirdImageHandler()
+		{
+		}
+
+		/// <summary>
+		/// The field is readonly, so it can be set only here or in a static constructor.
+		/// </summary>
+		static readonly BirdImageHandler _instance = null;
+
+		public static BirdImageHandler Instance 
+		{
+			get
+			{ 
+				return _instance;
+			}
+		}
+	}
+}
