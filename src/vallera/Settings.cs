@@ -25,6 +25,18 @@ namespace vallera
 
         string settingsFile;
 
+        public const string IMAGE_PATH = "Images/";
+        public const string AUDIO_PATH = "Sounds/";
+        public const string RESULT_MATCH_TEXT = "{0} % Übereinstimmung";
+        public const string RECORDING_RANDOM_TEXT_1 = "Aufnahme gesendet, bitte weiter aufnehmen";
+        public const string SUBMIT_URL = Constants.Variables.BASEURL + "/submit";
+        public const string RETURN_TO_MAIN_SCREEN_FROM_RESULT = "ReturnToMainScreenFromResultSegue";
+        public const string SHOW_MY_SPOTTING_SEGUE_FROM_RESULT = "ShowMySpottingFromResultSegue";
+        public static int uploadCounter;
+        public static string UUID { get { return AppIdHandler.Instance.deviceAppId; } }
+        // "lat,lon" of the last position the app's location manager reported.
+        public static string Location { get; set; }
+
         Settings()
         {
         }

@@ -1,0 +1,23 @@
+// Declares every platform namespace the project names, so a using compiles before its types exist.
+namespace Foundation { static class NamespaceMarker { } }
+namespace UIKit { static class NamespaceMarker { } }
+namespace CoreGraphics { static class NamespaceMarker { } }
+namespace AVFoundation { static class NamespaceMarker { } }
+namespace AudioToolbox { static class NamespaceMarker { } }
+namespace StoreKit { static class NamespaceMarker { } }
+namespace Xamarin { static class NamespaceMarker { } }
+namespace Xamarin.InAppPurchase { static class NamespaceMarker { } }
+namespace Xamarin.InAppPurchase.Validation { static class NamespaceMarker { } }
+namespace CoreLocation { static class NamespaceMarker { } }
+namespace MapKit { static class NamespaceMarker { } }
+namespace System.Json { static class NamespaceMarker { } }
+namespace Social { static class NamespaceMarker { } }
+namespace MessageUI { static class NamespaceMarker { } }
+namespace GoogleAnalytics.iOS { static class NamespaceMarker { } }
+namespace Google.Analytics { static class NamespaceMarker { } }
+namespace AudioUnit { static class NamespaceMarker { } }
+namespace ObjCRuntime { static class NamespaceMarker { } }
+namespace CoreFoundation { static class NamespaceMarker { } }
+namespace MediaPlayer { static class NamespaceMarker { } }
+namespace CoreAnimation { static class NamespaceMarker { } }
+namespace SystemConfiguration { static class NamespaceMarker { } }
