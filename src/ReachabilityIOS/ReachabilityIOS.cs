@@ -1,4 +1,6 @@
 using System;
+using System.Net;
+using CoreFoundation;
 using UIKit;
 using CoreGraphics;
 using ObjCRuntime;
@@ -25,6 +27,51 @@ namespace ReachabilityIOS
 
 		static void OnChange (SystemConfiguration.NetworkReachabilityFlags flags)
 		{
+			var handler = ReachabilityChanged;
+			if (handler != null)
+				handler (null, EventArgs.Empty);
+		}
+
+		/// <summary>
+		/// Notifies OnChange while scheduled on the run loop.
+		/// </summary>
+		static SystemConfiguration.NetworkReachability Monitor (SystemConfiguration.NetworkReachability monitor, SystemConfiguration.NetworkReachability.Notification notification)
+		{
+			monitor.SetNotification (notification);
+			monitor.Schedule (CFRunLoop.Current, CFRunLoop.ModeDefault);
+			return monitor;
+		}
+
+		static NetworkStatus Status (SystemConfiguration.NetworkReachability monitor)
+		{
+			SystemConfiguration.NetworkReachabilityFlags flags;
+			if (!monitor.TryGetFlags (out flags) || (flags & SystemConfiguration.NetworkReachabilityFlags.Reachable) == 0)
+				return NetworkStatus.NotReachable;
+			return (flags & SystemConfiguration.NetworkReachabilityFlags.IsWWAN) != 0 ? NetworkStatus.ReachableViaCarrierDataNetwork : NetworkStatus.ReachableViaWiFiNetwork;
+		}
+
+		public static NetworkStatus RemoteHostStatus ()
+		{
+			if (remoteHostReachability == null)
+				remoteHostReachability = Monitor (new SystemConfiguration.NetworkReachability (HostName), ReachStatusChangedNotification = OnChange);
+			return Status (remoteHostReachability);
+		}
+
+		public static NetworkStatus InternetConnectionStatus ()
+		{
+			if (defaultRouteReachability == null)
+				defaultRouteReachability = Monitor (new SystemConfiguration.NetworkReachability (IPAddress.Any), reachabilityChangedNotification = OnChange);
+			return Status (defaultRouteReachability);
+		}
+
+		/// <summary>
+		/// The ad-hoc WiFi network is the link-local one, 169.254.0.0.
+		/// </summary>
+		public static NetworkStatus LocalWifiConnectionStatus ()
+		{
+			if (adHocWiFiNetworkReachability == null)
+				adHocWiFiNetworkReachability = Monitor (new SystemConfiguration.NetworkReachability (new IPAddress (new byte [] { 169, 254, 0, 0 })), reachabilityChangedWiFiNotification = OnChange);
+			return Status (adHocWiFiNetworkReachability);
 		}
 
 		/// <summary>

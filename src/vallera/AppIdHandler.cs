@@ -13,7 +13,7 @@ namespace vallera
 
 		public string deviceAppId { get; set; }
 
-		private static readonly AppIdHandler _instance = null;
+		private static readonly AppIdHandler _instance = new AppIdHandler ();
 		public static AppIdHandler Instance {
 			get {
 				return _instance;

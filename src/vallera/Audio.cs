@@ -14,6 +14,9 @@ namespace vallera
 		[JsonProperty("audioPath")]
 		public string audioPath{ set; private get;}
 
+		[JsonIgnore]
+		public string AudioPath { get { return audioPath; } }
+
 		[JsonProperty("audioDescription")]
 		public string audioDescription{ set; private get;}
 

@@ -88,5 +88,65 @@ namespace vallera
 
 		[JsonProperty("images")]
 		public List<Image> images{ set; private get; }
+
+		[JsonIgnore]
+		public string Id { get { return birdId; } }
+
+		[JsonIgnore]
+		public string Name { get { return birdName; } }
+
+		[JsonIgnore]
+		public string Latin { get { return birdNameLatin; } }
+
+		[JsonIgnore]
+		public string Description { get { return birdDescription; } }
+
+		[JsonIgnore]
+		public string Color { get { return string.Join (",", colors); } }
+
+		[JsonIgnore]
+		public string ImageFilename { get { return images [0].ImagePath; } }
+
+		[JsonIgnore]
+		public string AudioFilename { get { return sounds [0].AudioPath; } }
+
+		[JsonIgnore]
+		public bool IsOpen { get; set; }
+
+		static List<Bird> Loaded {
+			get { return BirdHandler.Instance.data.AllBirds; }
+		}
+
+		public static Bird GetByName (string name)
+		{
+			return Loaded.Find (b => b.birdName == name);
+		}
+
+		public static Bird GetById (string id)
+		{
+			return Loaded.Find (b => b.birdId == id);
+		}
+
+		public static Bird GetPrevById (string id)
+		{
+			int i = Loaded.FindIndex (b => b.birdId == id);
+			return i > 0 ? Loaded [i - 1] : null;
+		}
+
+		public static Bird GetNextById (string id)
+		{
+			int i = Loaded.FindIndex (b => b.birdId == id);
+			return i + 1 < Loaded.Count ? Loaded [i + 1] : null;
+		}
+
+		public static Bird GetFirstBird ()
+		{
+			return Loaded [0];
+		}
+
+		public static Bird GetLastBird ()
+		{
+			return Loaded [Loaded.Count - 1];
+		}
 	}
 }

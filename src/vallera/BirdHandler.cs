@@ -1,3 +1,8 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using Newtonsoft.Json;
+
 namespace vallera
 {
     public sealed class BirdHandler
@@ -11,6 +16,13 @@ namespace vallera
 
         BirdHandler(){//so there is not created additional objects
 
+        }
+
+        public Birds LoadTable()
+        {
+            data = new Birds();
+            data.items = JsonConvert.DeserializeObject<List<Bird>>(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "birds.json")));
+            return data;
         }
 
         public static BirdHandler Instance

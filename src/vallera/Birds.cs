@@ -14,6 +14,8 @@ namespace vallera
 
 		public List<Bird> items { set; private get; }
 
+		public List<Bird> AllBirds { get { return items; } }
+
 		/// <summary>
 		/// Items must be set beforehand, or Clear runs on null.
 		/// </summary>

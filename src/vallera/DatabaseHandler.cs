@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using Foundation;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -11,9 +13,10 @@ namespace vallera
 		SQLiteConnection conn;
 
 		public DatabaseHandler () {
+			conn = _db.conn;
 		}
 
-		static readonly DatabaseHandler _instance = null;
+		static readonly DatabaseHandler _instance = new DatabaseHandler ();
 		public static DatabaseHandler Instance {
 			get {
 				return _instance;
@@ -38,18 +41,41 @@ namespace vallera
 		}
 
 		public void CreateSpottingDB() {
+			conn.CreateTable<Spotting> ();
+			conn.CreateTable<Result> ();
+			conn.CreateTable<ResultItem> ();
+			conn.CreateTable<ResultItemNBC> ();
 		}
 
 		public void SaveSpottingToDB(Spotting spottingItem) {
+			conn.Insert (spottingItem, typeof(Spotting));
 		}
 
+		/// <summary>
+		/// Inserts a new result or updates a stored one, then its items and NBC items under its Id.
+		/// </summary>
 		public void SaveResultToDB(Result result) {
+			SaveRow (result, result.Id);
+			foreach (ResultItem item in (result.items ?? new List<ResultItem> ()).Concat (result.nbcsItems ?? new List<ResultItemNBC> ())) {
+				item.resultId = result.Id;
+				SaveRow (item, item.Id);
+			}
+		}
+
+		void SaveRow(object row, int id) {
+			if (id == 0)
+				conn.Insert (row);
+			else
+				conn.Update (row);
 		}
 
 		public void DeleteSpottingFromDB(Spotting spottingItem) {
+			conn.Delete<Spotting> (spottingItem.Id);
 		}
 
 		public void DeleteResultFromDB(Result result) {
+			_db.DeleteResultItems (result.Id);
+			conn.Delete<Result> (result.Id);
 		}
 	}
 }

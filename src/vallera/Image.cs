@@ -14,6 +14,9 @@ namespace vallera
 		[JsonProperty("imagePath")]
 		public string imagePath{ set; private get;}
 
+		[JsonIgnore]
+		public string ImagePath { get { return imagePath; } }
+
 		[JsonProperty("imageDescription")]
 		public string imageDescription{ set; private get;}
 	}

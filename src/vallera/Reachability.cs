@@ -15,7 +15,7 @@ namespace vallera
 		Reachability () {
 		}
 
-		private static readonly Reachability _instance = null;
+		private static readonly Reachability _instance = new Reachability ();
 		public static Reachability Instance {
 			get {
 				return _instance;

@@ -1,6 +1,8 @@
 using Newtonsoft.Json;
 using SQLite;
+using System;
 using System.Collections.Generic;
+using System.Json;
 
 namespace vallera
 {
@@ -20,6 +22,19 @@ namespace vallera
             birdHitPercentage = percentage;
         }
 
+        public ResultItem(string birdName, double lat, double lon, double alt, double accuracy, int hits, uint hitCounter, DateTime timeStamp, double totalDuration, string hitMap)
+        {
+            birdId = birdName;
+            this.lat = lat;
+            this.lon = lon;
+            this.alt = alt;
+            this.accuracy = accuracy;
+            this.hits = hits;
+            this.hitCounter = hitCounter;
+            this.timeStamp = timeStamp;
+            this.totalDuration = totalDuration;
+            this.hitMap = hitMap;
+        }
 
         [AutoIncrement]
         [PrimaryKey]
@@ -56,6 +71,36 @@ namespace vallera
         [JsonIgnore]
         //DB related
         public int resultId { get; set; }
+
+        [JsonIgnore]
+        public int ResultId { get { return resultId; } }
+
+        [JsonIgnore]
+        public string ResultVar { get { return birdId; } }
+
+        public double lat { get; set; }
+        public double lon { get; set; }
+        public double alt { get; set; }
+        public double accuracy { get; set; }
+        public int hits { get; set; }
+        public uint hitCounter { get; set; }
+        public DateTime timeStamp { get; set; }
+        public double totalDuration { get; set; }
+        public string hitMap { get; set; }
+        public float birdconfidence { get; set; }
+    }
+
+    public class ResultItemNBC : ResultItem
+    {
+        public ResultItemNBC()
+        {
+        }
+
+        public ResultItemNBC(string birdName, float confidence)
+        {
+            birdId = birdName;
+            birdconfidence = confidence;
+        }
     }
 
     //result
@@ -70,6 +115,11 @@ namespace vallera
         public Result()
         {
 
+        }
+
+        public Result(int spottingId)
+        {
+            this.spottingId = spottingId;
         }
 
         /// <summary>
@@ -113,5 +163,59 @@ namespace vallera
         [JsonIgnore]
         //DB related
         public int spottingId { get; set; }
+
+        [Ignore]
+        [JsonIgnore]
+        public List<ResultItem> Items { get { return items; } }
+
+        [Ignore]
+        [JsonIgnore]
+        public List<ResultItemNBC> nbcsItems { get; set; }
+
+        public string PathToAudio { get; set; }
+        public bool inView { get; set; }
+        public DateTime date { get; set; }
+        public double latitude { get; set; }
+        public double longitude { get; set; }
+        public double altitude { get; set; }
+        public double accuracy { get; set; }
+        public int speciesInArea { get; set; }
+        public int speciesInView { get; set; }
+        public int threerec { get; set; }
+
+        public void AddResultItem(ResultItem item)
+        {
+            if (items == null)
+                items = new List<ResultItem>();
+            items.Add(item);
+        }
+
+        public void AddNBCSResultItem(ResultItemNBC item)
+        {
+            if (nbcsItems == null)
+                nbcsItems = new List<ResultItemNBC>();
+            nbcsItems.Add(item);
+        }
+
+        public void Save()
+        {
+            DatabaseHandler.Instance.SaveResultToDB(this);
+        }
+
+        /// <summary>
+        /// The result in its service JSON form, with "name" naming it by its batch.
+        /// </summary>
+        public JsonObject PrepareForStorage()
+        {
+            JsonArray list = new JsonArray();
+            foreach (ResultItem item in items ?? new List<ResultItem>())
+                list.Add(new JsonObject { { "id", item.birdId }, { "percentage", item.birdHitPercentage }, { "count", item.birdCount }, { "time", item.birdDuration }, { "resultText", item.birdResultText } });
+            return new JsonObject { { "name", "result-" + batchId }, { "valid", valid }, { "quality", quality }, { "forceListen", forceListen }, { "message", message }, { "batchId", batchId }, { "items", list } };
+        }
+
+        public static Result GetResult(int id)
+        {
+            return DatabaseHandler.Instance._db.GetResult(id).Result;
+        }
     }
 }

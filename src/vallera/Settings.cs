@@ -37,8 +37,15 @@ namespace vallera
         // "lat,lon" of the last position the app's location manager reported.
         public static string Location { get; set; }
 
+        /// <summary>
+        /// Uses settings.json in the documents folder, copied from the bundle's default on first use.
+        /// </summary>
         Settings()
         {
+            settingsFile = Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal), "settings.json");
+            if (!File.Exists(settingsFile))
+                File.Copy(Path.Combine(System.AppContext.BaseDirectory, "settings.json"), settingsFile);
+            LoadSettings();
         }
 
         public static Settings Instance
@@ -52,7 +59,6 @@ namespace vallera
         /// </summary>
         public void SetStringValue(string key, string value)
         {
-            // items is only filled by LoadSettings; before that this line throws.
             foreach (Property p in items)
             {
                 if (p.key.Equals(key))
@@ -87,8 +93,6 @@ namespace vallera
 
         private void LoadSettings()
         {
-            // settingsFile is never assigned in this class, so it must be set before loading or
-            // saving.
             TextReader tr = new StreamReader(settingsFile);
             items = JsonConvert.DeserializeObject<List<Property>>(tr.ReadToEnd());
         }

@@ -60,6 +60,11 @@ namespace vallera
 			}
 		}
 
+		[Ignore, JsonIgnore]
+		public CoreLocation.CLLocationCoordinate2D Coordinate {
+			get { return new CoreLocation.CLLocationCoordinate2D (latitude, longitude); }
+		}
+
 		public string Title { 
 			get {
 				return title;

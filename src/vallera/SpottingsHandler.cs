@@ -9,12 +9,14 @@ namespace vallera
 {
 	public class SpottingsHandler
 	{
-		private static readonly SpottingsHandler _instance = null;
+		private static readonly SpottingsHandler _instance = new SpottingsHandler ();
 
 		public Spottings spottings;
 
 		public SpottingsHandler ()
 		{
+			spottings = new Spottings ();
+			spottings.items = new List<Spotting> ();
 		}
 
 		public static SpottingsHandler Instance { 
@@ -48,13 +50,13 @@ namespace vallera
 
 				var itemsFound = await Globals.Instance._handler._db.GetResultItems(queryresult.Id);
 				foreach (var resultItem in itemsFound) {
-					res.AddResultItem (new ResultItem (resultItem.birdName, resultItem.lat, resultItem.lon, resultItem.alt, resultItem.accuracy,
+					res.AddResultItem (new ResultItem (resultItem.birdId, resultItem.lat, resultItem.lon, resultItem.alt, resultItem.accuracy,
 						resultItem.hits, Convert.ToUInt32 (resultItem.hitCounter), resultItem.timeStamp, resultItem.totalDuration, resultItem.hitMap));
 				}
 
 				itemsFound = await Globals.Instance._handler._db.GetNBCSResultItems(item.result);
 				foreach (var resultItem in itemsFound) {
-					res.AddNBCSResultItem (new ResultItemNBC (resultItem.birdName, resultItem.birdconfidence));
+					res.AddNBCSResultItem (new ResultItemNBC (resultItem.birdId, resultItem.birdconfidence));
 				}
 
 				var spottingitem = await Globals.Instance._handler._db.getSpottingItem (item.Id);
@@ -86,11 +88,16 @@ namespace vallera
 			spottings.items = spottings.items.OrderByDescending(p => p.result.threerec).ThenByDescending(p => p.Id).ToList();
 		}
 
+		/// <summary>
+		/// Stores the spotting row, then its result under the row's Id, which links them on reload.
+		/// </summary>
 		public void SaveSpotting(Spotting spotting)
 		{
-			Globals.Instance._handler._db.SaveSpotting (spotting.spottingId, spotting.recordingFile, spotting.birdId,
+			spotting.Id = Globals.Instance._handler._db.SaveSpotting (spotting.spottingId, spotting.recordingFile, spotting.birdId,
 				spotting.Title, spotting.description, spotting.registered, spotting.collected, 
 				spotting.result.speciesInView, spotting.result.speciesInArea);
+			spotting.result.spottingId = spotting.Id;
+			Globals.Instance._handler.SaveResultToDB (spotting.result);
 		}
 	
 		public void DeleteSpotting(Spotting spotting)

@@ -27,6 +27,7 @@ namespace vallera
 		public const int FEMALE = 1;
 
 		UserProfileHandler () {
+			LoadSettings ();
 		}
 
 		/// <summary>

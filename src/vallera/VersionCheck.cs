@@ -27,7 +27,7 @@ namespace vallera
 			return await reader.ReadToEndAsync ();
 		}
 
-		static readonly VersionCheck _instance = null;
+		static readonly VersionCheck _instance = new VersionCheck ();
 		public static VersionCheck Instance {
 			get {
 				return _instance;

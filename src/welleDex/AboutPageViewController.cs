@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 using Foundation;
 using UIKit;
 
@@ -10,6 +12,9 @@ namespace welleDex
 	[Register ("AboutPageViewController")]
     public class AboutPageViewController : UIPageViewController
 	{
+		public AboutPageViewController (IntPtr handle) : base (handle)
+		{
+		}
 
 
 
@@ -21,6 +26,15 @@ namespace welleDex
 
 		public override void ViewDidLoad ()
 		{
+			base.ViewDidLoad ();
+			var pages = new List<UIViewController> ();
+			foreach (var id in new [] { "FirstAboutViewController", "SecondAboutViewController", "ThirdAboutViewController", "FourthAboutViewController" }) {
+				var page = (FirstAboutViewController)Storyboard.InstantiateViewController (id);
+				page.index = pages.Count;
+				pages.Add (page);
+			}
+			DataSource = new PageViewAboutDataSource (pages);
+			SetViewControllers (new [] { pages [0] }, UIPageViewControllerNavigationDirection.Forward, false, null);
 		}
 	}
 }

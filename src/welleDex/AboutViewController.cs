@@ -20,6 +20,7 @@ namespace welleDex
 		[Action ("btnCloseAboutAction:")]
 		void btnCloseAboutAction (NSObject sender)
 		{
+			this.ReturnToStart ();
 		}
 
 		public override void ViewDidAppear (bool animated)

@@ -14,6 +14,17 @@ namespace welleDex
 
 		}
 
+		/// <summary>
+		/// A new GUID; with usingPhoneId it is joined as prefix, PhoneId, GUID, suffix.
+		/// </summary>
+		public string GenerateAppId (bool usingPhoneId = false, string prefix = null, string suffix = null)
+		{
+			var id = System.Guid.NewGuid ().ToString ();
+			if (usingPhoneId)
+				id = prefix + PhoneId + id + suffix;
+			return id;
+		}
+
 		public string PhoneId { get { return ""; } }
 		public string PhoneModel { get { return ""; } }
 		public string OsVersion { get { return ""; } }

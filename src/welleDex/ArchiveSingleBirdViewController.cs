@@ -58,6 +58,7 @@ namespace welleDex
 				tmp = Bird.GetLastBird();
 			}
 			bird = tmp;
+			ShowBird();
 		}
 
 		/// <summary>
@@ -69,6 +70,20 @@ namespace welleDex
 				tmp = Bird.GetFirstBird();
 			}
 			bird = tmp;
+			ShowBird();
+		}
+
+		public override void ViewWillAppear (bool animated)
+		{
+			base.ViewWillAppear (animated);
+			ShowBird();
+		}
+
+		private void ShowBird(){
+			labelHeader.Text = bird.Name;
+			labelSingleBirdName.Text = bird.Latin;
+			textSingleBirdDesc.Text = bird.Description;
+			imgSingleBird.Image = UIImage.FromBundle(Settings.IMAGE_PATH + bird.ImageFilename);
 		}
 
 		public override void ViewDidAppear (bool animated)

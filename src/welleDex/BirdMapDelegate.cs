@@ -20,6 +20,19 @@ namespace welleDex
 		}
 
 		/// <summary>
+		/// One reusable pin view for all annotations, with the callout accessories read on selection.
+		/// </summary>
+		public override MKAnnotationView GetViewForAnnotation(MKMapView mapView, IMKAnnotation annotation)
+		{
+			MKAnnotationView view = mapView.DequeueReusableAnnotation (annotationId) ?? new MKPinAnnotationView (annotation, annotationId);
+			view.Annotation = annotation;
+			view.CanShowCallout = true;
+			view.LeftCalloutAccessoryView = new UIImageView ();
+			view.RightCalloutAccessoryView = UIButton.FromType (UIButtonType.DetailDisclosure);
+			return view;
+		}
+
+		/// <summary>
 		/// The cast assumes every annotation on this map is a BirdSpottingAnnotation.
 		/// </summary>
 		public override void DidSelectAnnotationView(MKMapView mapView, MKAnnotationView view)
@@ -29,34 +42,32 @@ namespace welleDex
 
 			NSBundle Bundle = NSBundle.MainBundle;
 
-			string imgName = annotation.bird.image;
+			string imgName = annotation.bird.Name;
 
-			// The image is loaded from the app bundle as <bird.image>.jpg.
+			// The image is loaded from the app bundle as <bird name>.jpg.
 			string pathToJpg = Bundle.PathForResource(imgName, "jpg");
 			UIImage image = new UIImage(pathToJpg);
 
 			view.LeftCalloutAccessoryView.AccessibilityLabel = image.Description;
 
 			birdView.SetImage (image);
-			birdView.SetText (annotation.bird.commonName.English.ToUpper()+" "+annotation.bird.commonName.Scientific);
+			birdView.SetText (annotation.bird.Name.ToUpper()+" "+annotation.bird.Latin);
 
-			// The accessories are removed so the callout does not show, and the custom view is
-			// shown on the parent view instead.
-			view.RightCalloutAccessoryView = null;
-			view.LeftCalloutAccessoryView = null;
-
+			// The custom view is shown on the parent view beside the callout, whose button opens the
+			// spotting.
 			birdView.Show (parent.View);
 		}
 
 
 		public override void CalloutAccessoryControlTapped(MKMapView mapView, MKAnnotationView view, UIControl control)
 		{ 
+			// The bird is looked up again by the spotting's birdId instead of using
+			// annotation.bird. The spotting is selected before its page opens.
+			parent.SetCurrentSelectedSpottingAndBird(((BirdSpottingAnnotation)view.Annotation).spotting, vallera.Bird.GetById(((BirdSpottingAnnotation)view.Annotation).spotting.birdId));
+
 			((SpottingsViewController)parent).ShowSpottingPreviewViewController();
 
 			birdView.Dismiss ();
-			// The bird is looked up again by the spotting's birdId instead of using
-			// annotation.bird.
-			parent.SetCurrentSelectedSpottingAndBird(((BirdSpottingAnnotation)view.Annotation).spotting, new vallera.BirdResource().GetBirdByNo(((BirdSpottingAnnotation)view.Annotation).spotting.birdId));
 		}
 
 
@@ -65,6 +76,6 @@ namespace welleDex
 		{
 		}
 
-		static string annotationId;
+		static string annotationId = "BirdSpottingAnnotation";
 	}
 }

@@ -26,6 +26,25 @@ namespace welleDex
 
 			ImageViewBird.Hidden = true;
 			labelBirdTitle.Hidden = true;
+			AddSubview (ImageViewBird);
+			AddSubview (labelBirdTitle);
+		}
+
+		/// <summary>
+		/// Slides in at the bottom of the given view; the texts show when the slide ends.
+		/// </summary>
+		public void Show (UIView view)
+		{
+			_pt = new CGPoint (view.Bounds.Width / 2, view.Bounds.Height - 100);
+			view.AddSubview (this);
+			UIView.Animate (0.3, () => Center = _pt, SlideStopped);
+		}
+
+		public void Dismiss ()
+		{
+			ImageViewBird.Hidden = true;
+			labelBirdTitle.Hidden = true;
+			RemoveFromSuperview ();
 		}
 
         public void SetImage (UIImage image)

@@ -6,6 +6,7 @@ namespace welleDex
     public partial class BirdSpottingAnnotation : MKAnnotation
     {
 		string title;
+		CLLocationCoordinate2D coordinate;
 
 		public vallera.Spotting spotting;
 		public vallera.Bird bird;
@@ -15,12 +16,27 @@ namespace welleDex
 			this.spotting = spotting;
 		}
 
+		/// <summary>
+		/// The user's own position comes with a null spotting and so without a bird.
+		/// </summary>
+		public BirdSpottingAnnotation(CLLocationCoordinate2D coordinate, string title, vallera.Spotting spotting) : this(spotting)
+		{
+			this.coordinate = coordinate;
+			this.title = title;
+			if (spotting != null)
+				bird = vallera.Bird.GetById(spotting.birdId);
+		}
+
+		public override CLLocationCoordinate2D Coordinate
+		{
+			get { return coordinate; }
+		}
+
 		public override string Title
 		{
 			get
 			{ 
-				// Throws if bird has not been set, because the constructor sets only spotting.
-				return bird.commonName.English;
+				return title;
 			}
 		}
     }

@@ -11,7 +11,7 @@ namespace welleDex
 	//welleDex.BirdsTableViewCell
 	public partial class BirdsTableViewCell : UITableViewCell
 	{
-		private string pathToAudio;
+		public string pathToAudio;
 		private BirdsViewController birdsViewController;
 
 		public BirdsTableViewCell (IntPtr handle) : base (handle)
@@ -28,10 +28,11 @@ namespace welleDex
 			nfloat width = UIScreen.MainScreen.Bounds.Width;
 
 			//Take images according to the bird and set UIImage on the cell
-			String pathToImage = Bird.image_path + bird.ImageFilename;
+			String pathToImage = Settings.IMAGE_PATH + bird.ImageFilename;
 			ImageBird.Image = UIImage.FromBundle (pathToImage);
 			pathToAudio = (string)bird.AudioFilename;
 			birdsViewController = bvc;
+			playBirdSoundButton.Hidden = !bird.IsOpen;
 
 			//Size of the bird image
 			nfloat imgWidth = UIScreen.MainScreen.Bounds.Width/2 - 15;
@@ -49,6 +50,11 @@ namespace welleDex
 			LabelBirdName.Frame = new CoreGraphics.CGRect (25.0, imgWidth + 20.0, imgWidth - 20.0, 20.0);
 			// The play button starts just left of the screen's centre, beside the image.
 			playBirdSoundButton.Frame = new CoreGraphics.CGRect (width/2 - 5.0, 25.0, 120.0, 120.0);
+		}
+
+		//Only an open row shows its play button
+		public void ChangeOpen (){
+			playBirdSoundButton.Hidden = !playBirdSoundButton.Hidden;
 		}
 
 		//Bird sound play button

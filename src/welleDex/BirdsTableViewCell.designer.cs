@@ -22,7 +22,7 @@ namespace welleDex
 		UILabel LabelBirdName { get; set; }
 		
 		[Outlet]
-		UIButton playBirdSoundButton { get; set; }
+		public UIButton playBirdSoundButton { get; set; }
 		
 		void ReleaseDesignerOutlets ()
 		{

@@ -22,10 +22,27 @@ namespace welleDex
 			allBirds = bvc;
 		}
 
+		public override nint RowsInSection (UITableView tableview, nint section)
+		{
+			return items.Count;
+		}
+
+		public override UITableViewCell GetCell (UITableView tableView, NSIndexPath indexPath)
+		{
+			BirdsTableViewCell cell = tableView.DequeueReusableCell ("BirdsTableViewCell") as BirdsTableViewCell;
+			cell.UpdateCell (items [indexPath.Row], allBirds);
+			return cell;
+		}
+
+		public override nfloat GetHeightForRow (UITableView tableView, NSIndexPath indexPath)
+		{
+			return items [indexPath.Row].IsOpen ? 230 : 60;
+		}
+
 		public override void RowSelected (UITableView tableView, NSIndexPath indexPath)
 		{
 			// Selection is handled by the controller, not the source.
-			allBirds.Row (indexPath);
+			allBirds.OpenRowItem (indexPath);
 		}
 	}
 }

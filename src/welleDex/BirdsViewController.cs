@@ -73,7 +73,7 @@ namespace welleDex
         {
             base.ViewDidLoad();
 
-            bh = new BirdHandler();
+            bh = BirdHandler.Instance;
             // The table loads once per view; filters below always rebuild from this same Birds
             // object.
             b = bh.LoadTable();
@@ -82,8 +82,7 @@ namespace welleDex
             ClearFilter();
 			AllBirdsTableView.AccessibilityLabel = "AllBirdsList";
             AllBirdsTableView.AccessibilityHint = "submit your bird";
-            AllBirdsTableView.DataSource = new TableDataSources.BirdsTableDataSource(this, b, false);
-            AllBirdsTableView.Delegate = new TableDataSources.myTableDataSourceDelegate(this, AllBirdsTableView);
+            AllBirdsTableView.Source = new BirdsTableViewSource(b.AllBirds, this);
         }
 
         public override void ViewDidAppear(bool animated) {}
@@ -99,6 +98,29 @@ namespace welleDex
 					currentPlayingButton.SetImage(UIImage.FromBundle("btn_play.png"), UIControlState.Normal);
             }
         }
+
+		/// <summary>
+		/// Plays the cell's bird in the shared player; a tap on the playing row stops it.
+		/// </summary>
+		public void birdClicked(BirdsTableViewCell cell)
+		{
+			UIButton button = cell.playBirdSoundButton;
+			if (player != null && player.Playing) {
+				player.Stop();
+				currentPlayingButton.SetImage(UIImage.FromBundle("btn_play.png"), UIControlState.Normal);
+				if (currentPlayingButton == button)
+					return;
+			}
+			player = AVAudioPlayer.FromUrl(NSUrl.FromFilename(Settings.AUDIO_PATH + cell.pathToAudio));
+			if (player == null)
+				return;
+			currentPlayingButton = button;
+			player.FinishedPlaying += (object s, AVStatusEventArgs e) => {
+				button.SetImage(UIImage.FromBundle("btn_play.png"), UIControlState.Normal);
+			};
+			button.SetImage(UIImage.FromBundle("btn_stop.png"), UIControlState.Normal);
+			player.Play();
+		}
 
 		/// <summary>
 		/// Opens the tapped row and closes every other one, so at most one bird is open at a time.
@@ -123,9 +145,9 @@ namespace welleDex
 
             filteredBirds[indexPath.Row].IsOpen = !wasOpen;
             
-            // The cast assumes the visible cell is a BirdTableCell; CellAt returns null for an
+            // The cast assumes the visible cell is a BirdsTableViewCell; CellAt returns null for an
             // off-screen row.
-            var birdRowCell = (BirdTableCell)AllBirdsTableView.CellAt(indexPath);
+            var birdRowCell = (BirdsTableViewCell)AllBirdsTableView.CellAt(indexPath);
             
             birdRowCell.ChangeOpen();
             // The reload runs inside a 0.4 second animation so the row height change is animated.
@@ -255,10 +277,8 @@ namespace welleDex
                 filteredBirds = listColor;
             }
 
-            // A new data source and delegate are made on each change so the delegate's row lookups
-            // use the filtered list.
-            AllBirdsTableView.DataSource = new TableDataSources.BirdsTableDataSource(this, b.ToBirdsObject(filteredBirds));
-			AllBirdsTableView.Delegate = new TableDataSources.myTableDataSourceDelegate(this, AllBirdsTableView);
+            // A new source is made on each change so its row lookups use the filtered list.
+            AllBirdsTableView.Source = new BirdsTableViewSource(filteredBirds, this);
             AllBirdsTableView.ReloadData();
 		}
 

@@ -117,6 +117,16 @@ namespace welleDex
 
         void ToggleBuyButton()
         {
+            var purchased = ValleRaPlusManager.Instance.IsPurchased;
+            buyButtonOutlet.Enabled = !purchased;
+            buyButtonOutlet.SetTitle(purchased ? "ValleRa+ purchased" : "Buy ValleRa+", UIControlState.Normal);
+            restoreBuyButtonOutlet.Enabled = !purchased;
+            labelValleraText.Text = purchased ? "ValleRa+ is unlocked. Thank you!" : "Unlock ValleRa+: check your recordings with the spotting service and hear the reference song while you record.";
+        }
+
+        public static string getPurchaseProductId()
+        {
+            return "welledex.valleraplus";
         }
 
 
@@ -134,6 +144,7 @@ namespace welleDex
                 // Restore also covers consumables; success is reported through the
                 // restored-purchases handler, not here.
                 await iap.RestoreProcessAlsoForConsumablesAsync();
+                ToggleBuyButton();
             }catch(Exception e){
                 Console.WriteLine("**EXCEPTION: Unknow exception when restore");
             }

@@ -11,16 +11,34 @@ namespace welleDex
 		MyInAppPurchaseManager theManager;
 
 		public CustomPaymentObserver (MyInAppPurchaseManager manager)
-		{}
+		{
+			theManager = manager;
+		}
 
 		/// <summary>
 		/// StoreKit may deliver several transactions in one call, including ones from earlier
 		/// sessions.
 		/// </summary>
 		public override void UpdatedTransactions (SKPaymentQueue queue, SKPaymentTransaction[] transactions)
-		{}
+		{
+			foreach (SKPaymentTransaction transaction in transactions) {
+				switch (transaction.TransactionState) {
+				case SKPaymentTransactionState.Purchased:
+					theManager.CompleteTransaction (transaction);
+					break;
+				case SKPaymentTransactionState.Failed:
+					theManager.FailedTransaction (transaction);
+					break;
+				case SKPaymentTransactionState.Restored:
+					theManager.RestoreTransaction (transaction);
+					break;
+				}
+			}
+		}
 
 		public override void PaymentQueueRestoreCompletedTransactionsFinished (SKPaymentQueue queue)
-		{}
+		{
+			System.Console.WriteLine ("Restore of completed transactions finished");
+		}
 	}
 }

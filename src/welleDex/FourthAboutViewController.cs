@@ -1,3 +1,4 @@
+using System;
 using Foundation;
 using UIKit;
 
@@ -6,6 +7,10 @@ namespace welleDex
 	//welleDex.FourthAboutViewController
 	public partial class FourthAboutViewController : FirstAboutViewController
 	{
+		public FourthAboutViewController (IntPtr handle) : base (handle)
+		{
+		}
+
 		public override void ViewDidLoad()
 		{
             base.ViewDidLoad();

@@ -35,6 +35,7 @@ namespace welleDex
 		UISwipeGestureRecognizer swipeLeftGestureRecognizer;
 		UITapGestureRecognizer tapGestureRecognizer;
 		NSObject notification;
+		vallera.Notification currentNotification;
 
 		[Outlet]
 		UIButton btnBirdIndexOutlet { get; set; }
@@ -67,7 +68,7 @@ namespace welleDex
 		UIView viewMenu { get; set; }
 
 		[Outlet]
-		UIView ViewNotificationOutlet { get; set; }
+		NotificationView ViewNotificationOutlet { get; set; }
 
 		public IntroSceneViewController(IntPtr handle) : base(handle)
 		{
@@ -82,6 +83,7 @@ namespace welleDex
 			// Moves the menu 300 points to the right, off its storyboard position, when the view
 			// loads.
 			viewMenu.Center = new CGPoint(viewMenu.Center.X + 300, viewMenu.Center.Y);
+			ViewNotificationOutlet.Close();
 
             var tracker = GAI.SharedInstance.GetTracker ("MyTrackingID");
 			tracker.Set (GAIConstants.ScreenName, "FirstScreen");
@@ -129,10 +131,78 @@ namespace welleDex
             this.ToggleNotification(true);
 		}
         
+        /// <summary>
+        /// Asks the data service for the current notification and shows it when it is new.
+        /// </summary>
+        public async void OnCheckNotificationTimerEvent(Object sender, System.Timers.ElapsedEventArgs e)
+        {
+            vallera.Notification current;
+            try
+            {
+                var json = await new NetworkHandler().Get(Globals.Instance.getdataServiceURL + "task=getnotification");
+                current = JsonConvert.DeserializeObject<vallera.Notification>(json);
+            }
+            catch (Exception ex)
+            {
+                Console.WriteLine("Notification check failed: " + ex.Message);
+                return;
+            }
+            if (current == null || string.IsNullOrEmpty(current.text) || (currentNotification != null && currentNotification.id == current.id))
+                return;
+            currentNotification = current;
+            InvokeOnMainThread(delegate
+            {
+                NotificationLabelOutlet.Text = current.text;
+                ShowNotificationIcon();
+            });
+            ToggleNotification(true);
+            ToggleNotification(false);
+        }
+
+        /// <summary>
+        /// A tap on the shown notification opens it and hides it; a tap while it is hidden shows
+        /// the current one again. forceHide only hides.
+        /// </summary>
         void ToggleNotification(Boolean forceHide) {
+            InvokeOnMainThread(delegate
+            {
+                if (!ViewNotificationOutlet.Hidden)
+                {
+                    if (!forceHide)
+                        ClickNotification();
+                    if (showNotificationTimer != null)
+                        showNotificationTimer.Enabled = false;
+                    ViewNotificationOutlet.Close();
+                    Analytics.HideNotification();
+                }
+                else if (!forceHide && currentNotification != null)
+                {
+                    ViewNotificationOutlet.Open();
+                    Analytics.ShowNotification();
+                    if (currentNotification.timer > 0)
+                    {
+                        showNotificationTimer = new System.Timers.Timer(currentNotification.timer * 1000);
+                        showNotificationTimer.AutoReset = false;
+                        showNotificationTimer.Elapsed += OnHideNotificationTimerEvent;
+                        showNotificationTimer.Enabled = true;
+                    }
+                }
+            });
 		}
 
 		void ClickNotification () {
+            Analytics.ClickNotification(currentNotification.text);
+            if (!string.IsNullOrEmpty(currentNotification.url))
+                UIApplication.SharedApplication.OpenUrl(NSUrl.FromString(currentNotification.url));
+		}
+
+		void ShowNotificationIcon () {
+            NotificationImageViewTypeOutlet.Image = string.IsNullOrEmpty(currentNotification?.base64image) ? null
+                : UIImage.LoadFromData(NSData.FromArray(Convert.FromBase64String(currentNotification.base64image)));
+		}
+
+		void StopAnimation () {
+			animationTimer.Enabled = false;
 		}
 
 		void ShowRegister () {
@@ -226,6 +296,12 @@ namespace welleDex
             if (uploadTimerCount > 3) {
                 uploadTimer1.Enabled = false;
             }
+        }
+
+        async void Upload(int slot, bool final)
+        {
+            numberOfUploads++;
+            await ResultService.Upload(recorder[slot].recordedFile, null, numberOfUploads, final);
         }
 
         void ResetRecorderStuff() {

@@ -10,6 +10,10 @@ namespace welleDex
         {
         }
 
+        public static LocationManager Instance { get; } = new LocationManager { locMan = new CLLocationManager() };
+
+        public CLLocation CurrentLocation { get; private set; }
+
         /// <summary>
         /// Static, so all instances share the last known position.
         /// </summary>
@@ -34,6 +38,7 @@ namespace welleDex
                     // The last entry in Locations is the newest fix.
                     UpdateLocation(e.Locations[e.Locations.Length - 1]);
                 };
+                locMan.StartUpdatingLocation();
             }
         }
 
@@ -44,6 +49,8 @@ namespace welleDex
 
             LocationManager.latitude = latitude;
             LocationManager.longitude = longitude;
+            CurrentLocation = newLoc;
+            vallera.Settings.Location = string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0},{1}", latitude, longitude);
             try
             {
                 // Stops after the first fix, but adds another UpdatedLocation handler each time

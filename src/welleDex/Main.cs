@@ -11,6 +11,7 @@ using Xamarin.InAppPurchase;
 using SQLite;
 using AVFoundation;
 using CoreLocation;
+using StoreKit;
 
 namespace welleDex
 {
@@ -54,6 +55,25 @@ namespace welleDex
         public IGAITracker Tracker;
 
 		public override UIWindow Window { get; set; }
+
+		public override bool FinishedLaunching (UIApplication application, NSDictionary launchOptions)
+		{
+			Globals.Instance._handler.CreateSpottingDB ();
+			BirdHandler.Instance.LoadTable ();
+			AppIdHandler.Instance.deviceAppId = new AppIdGeneratorIOS ().GenerateAppId ();
+			LocationManager.Instance.StartLocationUpdate ();
+			SpottingsHandler.Instance.ReloadSpottings ();
+
+			SKPaymentQueue.DefaultQueue.AddTransactionObserver (new CustomPaymentObserver (new MyInAppPurchaseManager ()));
+			ValleRaPlusManager.Instance.Initialized = true;
+
+			Window = new UIWindow (UIScreen.MainScreen.Bounds);
+			var storyboard = UIStoryboard.FromName ("Main", null);
+			var intro = (IntroSceneViewController)storyboard.InstantiateViewController ("IntroSceneViewController");
+			Window.RootViewController = new UINavigationController (intro);
+			Window.MakeKeyAndVisible ();
+			return true;
+		}
 
 		/// <summary>
 		/// The lifecycle overrides are empty, so no state is saved or timers paused on interruption

@@ -17,10 +17,15 @@ namespace welleDex
 
 		protected override void CompleteTransaction (string productId)
 		{
+			if (productId != BuyViewController.getPurchaseProductId ())
+				return;
+			vallera.UserProfileHandler.Instance.EnableValleRaPlus ();
+			vallera.UserProfileHandler.Instance.SaveSettings ();
 		}
 
 		protected override void RestoreTransaction (string productId)
 		{
+			CompleteTransaction (productId);
 		}
 	}
 }

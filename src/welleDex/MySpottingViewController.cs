@@ -1,3 +1,4 @@
+using System;
 using Foundation;
 using UIKit;
 using vallera;
@@ -35,24 +36,51 @@ namespace welleDex
 		/// </summary>
 		private NSObject didShowNotificationObserver;
 
+		public MySpottingViewController (IntPtr handle) : base (handle)
+		{
+		}
+
 		public void SetItem(Spotting spotting)
 		{
+			mySpotting = spotting;
 		}
 
 		public override void ViewWillAppear (bool animated)
 		{
+			base.ViewWillAppear (animated);
+			btnEditDone.Hidden = true;
+			ShowResult ();
 		}
 
 		public override void ViewDidLoad ()
 		{
+			base.ViewDidLoad ();
+			textDescription.WeakDelegate = this;
+			labelTitle.Text = mySpotting.Title;
+			textDescription.Text = mySpotting.description;
+			Bird bird = Bird.GetById (mySpotting.birdId);
+			SetReturnValue (bird == null ? "" : bird.Name);
 		}
 
 		public override void ViewDidAppear (bool animated)
 		{
+			base.ViewDidAppear (animated);
+			didShowNotificationObserver = NSNotificationCenter.DefaultCenter.AddObserver (UIKeyboard.DidShowNotification, KeyBoardDidShow);
+		}
+
+		public override void SetReturnValue (string retValue)
+		{
+			base.SetReturnValue (retValue);
+			labelBirdName.Text = retValue;
+			btnSelectedBird.SetTitle (retValue, UIControlState.Normal);
+			Bird bird = Bird.GetByName (retValue);
+			imageBird.Image = bird == null ? null : UIImage.FromBundle (Settings.IMAGE_PATH + bird.ImageFilename);
 		}
 
 		void KeyBoardDidShow (NSNotification notification)
 		{
+			keyboardSize = UIKeyboard.FrameEndFromNotification (notification);
+			DoShowKeyboard ();
 		}
 
 		/// <summary>
@@ -62,18 +90,41 @@ namespace welleDex
 		[Export("textViewDidBeginEditing:")]
 		public virtual void EditingStarted (UITextView textView)
 		{
+			originalViewDescriptionTextCenterPosition = ViewDescriptionText.Center;
+			imagePencilEditOutlet.Hidden = true;
+			btnEditDone.Hidden = false;
 		}
 
+		//The result items in the table, or the recognize view (offline view when the service cannot be reached)
 		void ShowResult()
 		{
+			bool hasResult = mySpotting.result != null && mySpotting.result.Items != null && mySpotting.result.Items.Count > 0;
+			ViewResultDetails.Hidden = !hasResult;
+			ViewRecognize.Hidden = hasResult;
+			ViewRecognizeOffline.Hidden = true;
+			if (hasResult) {
+				resultTableView.Source = new SimpleResultTableViewSource (mySpotting.result.Items, this);
+				resultTableView.ReloadData ();
+				return;
+			}
+			new NetworkHandler ().Get (Constants.Variables.PINGURL).ContinueWith (ping => InvokeOnMainThread (delegate {
+				ViewRecognize.Hidden = ping.IsFaulted;
+				ViewRecognizeOffline.Hidden = !ping.IsFaulted;
+			}));
 		}
 
 		public void DoHideKeyboard()
 		{
+			textDescription.ResignFirstResponder ();
+			imagePencilEditOutlet.Hidden = false;
+			btnEditDone.Hidden = true;
+			ScrollDescriptionTextView (-1);
 		}
 
 		public void DoShowKeyboard()
 		{
+			btnEditDone.Hidden = false;
+			ScrollDescriptionTextView (1);
 		}
 
 		/// <summary>
@@ -81,38 +132,64 @@ namespace welleDex
 		/// </summary>
 		void ScrollDescriptionTextView(int direction)
 		{
+			nfloat y = originalViewDescriptionTextCenterPosition.Y;
+			if (direction > 0) {
+				y -= keyboardSize.Height;
+			}
+			ViewDescriptionText.Center = new CGPoint (originalViewDescriptionTextCenterPosition.X, y);
 		}
 
 		partial void btnBackAction (NSObject sender)
 		{
+			NSNotificationCenter.DefaultCenter.RemoveObserver (didShowNotificationObserver);
+			DismissViewController (true, null);
 		}
 
 		partial void btnChooseBirdAction (NSObject sender)
 		{
+			PerformSegue ("SelectBirdSegue", this);
 		}
 
 		partial void btnShowBirdDetailAction (NSObject sender)
 		{
+			ArchiveSingleBirdViewController vc = Storyboard.InstantiateViewController ("ArchiveSingleBirdViewController") as ArchiveSingleBirdViewController;
+			vc.SetBird (Bird.GetByName (labelBirdName.Text));
+			PresentViewController (vc, true, null);
 		}
 
 		partial void btnPlayOwnSoundAction (NSObject sender)
 		{
+			if (player == null) {
+				InitRecordPlay ();
+			}
+			if (player.Playing) {
+				player.Stop ();
+				player = null;
+				return;
+			}
+			Analytics.PlayOwnRecording ();
+			player.Play ();
 		}
 
 		partial void btnSaveAction (NSObject sender)
 		{
+			SaveSpotting ();
 		}
 
 		private void SaveSpotting ()
 		{
+			Bird bird = Bird.GetByName (labelBirdName.Text);
+			SpottingsHandler.Instance.UpdateSpotting (mySpotting, labelTitle.Text, textDescription.Text, bird == null ? null : bird.Id);
 		}
 						
 		partial void btnShowResultAction (NSObject sender)
 		{
+			ShowResult ();
 		}
 
 		partial void btnRecognizeAction (NSObject sender)
 		{
+			UploadRecording (mySpotting.recordingFile);
 		}
 
 		/// <summary>
@@ -121,26 +198,47 @@ namespace welleDex
 		/// </summary>
 		async void UploadRecording (string recordingFile)
 		{
+			StartAnimation ();
+			Result answer = await ResultService.Upload (recordingFile, null, 1, true);
+			InvokeOnMainThread (delegate {
+				StopAnimation ();
+				labelRecognizeText.Text = answer.message;
+				if (answer.Items != null && answer.Items.Count > 0) {
+					mySpotting.result = answer;
+				}
+				ShowResult ();
+			});
 		}
 
 		partial void btnShareAction (NSObject sender)
 		{
+			PerformSegue ("ShareSegue", this);
 		}
 
 		partial void btnDeleteAction (NSObject sender)
 		{
+			SpottingsHandler.Instance.DeleteSpotting (mySpotting);
+			NSNotificationCenter.DefaultCenter.RemoveObserver (didShowNotificationObserver);
+			DismissViewController (true, null);
 		}
 
 		partial void btnEditDoneAction (NSObject sender)
 		{
+			DoHideKeyboard ();
 		}
 
 		void StartAnimation()
 		{
+			CABasicAnimation rotation = CABasicAnimation.FromKeyPath ("transform.rotation");
+			rotation.To = NSNumber.FromDouble (Math.PI * 2);
+			rotation.Duration = 1;
+			rotation.RepeatCount = float.MaxValue;
+			imageCircleImage.Layer.AddAnimation (rotation, "rotation");
 		}
 
 		void StopAnimation()
 		{
+			imageCircleImage.Layer.RemoveAnimation ("rotation");
 		}
 
 		/// <summary>
@@ -149,14 +247,26 @@ namespace welleDex
 		/// </summary>
 		public override void PrepareForSegue (UIStoryboardSegue segue, NSObject sender)
 		{
+			var picker = segue.DestinationViewController as SelectBirdViewController;
+			if (picker != null) {
+				picker.SetParentController (this);
+				picker.SetSelectedBird (labelBirdName.Text);
+			}
+			var share = segue.DestinationViewController as ShareViewController;
+			if (share != null) {
+				share.SetItem (Bird.GetByName (labelBirdName.Text));
+			}
 		}
 
 		void engine_PlayStatusChanged (object s, AVStatusEventArgs e)
 		{
+			player = null;
 		}
 
 		private void InitRecordPlay ()
 		{
+			player = AVAudioPlayer.FromUrl (NSUrl.FromFilename (mySpotting.recordingFile));
+			player.FinishedPlaying += engine_PlayStatusChanged;
 		}
 	}
 }

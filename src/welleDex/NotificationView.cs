@@ -26,9 +26,11 @@ namespace welleDex
 		/// Open and Close show and hide this view.
 		/// </summary>
 		public void Open() {
+			Hidden = false;
 		}
 
 		public void Close() {
+			Hidden = true;
 		}
 
 		void ReleaseDesignerOutlets()

@@ -15,5 +15,17 @@ namespace welleDex
 			// The caller's list is kept by reference, so later changes to it show here.
 			this.pages = pages;
 		}
+
+		public override UIViewController GetPreviousViewController (UIPageViewController pageViewController, UIViewController referenceViewController)
+		{
+			var index = pages.IndexOf (referenceViewController);
+			return index > 0 ? pages [index - 1] : null;
+		}
+
+		public override UIViewController GetNextViewController (UIPageViewController pageViewController, UIViewController referenceViewController)
+		{
+			var index = pages.IndexOf (referenceViewController);
+			return index >= 0 && index < pages.Count - 1 ? pages [index + 1] : null;
+		}
 	}
 }

@@ -20,9 +20,9 @@ namespace welleDex
 		}
 
 		/// <summary>
-		/// Sets the selected value.
+		/// Gets or sets the selected value.
 		/// </summary>
 		/// <value>The selected value.</value>
-		public string SelectedValue{set; private get;}
+		public string SelectedValue{set; get;}
 	}
 }

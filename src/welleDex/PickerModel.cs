@@ -48,5 +48,26 @@ namespace welleDex
         {
             selectedRow = row;
         }
+
+        public string SelectedValue
+        {
+            get { return selectedItem; }
+            set { selectedItem = value; selectedRow = this.values.IndexOf(value); }
+        }
+
+        public override nint GetComponentCount(UIPickerView picker)
+        {
+            return 1;
+        }
+
+        public override nint GetRowsInComponent(UIPickerView picker, nint component)
+        {
+            return this.values.Count;
+        }
+
+        public override string GetTitle(UIPickerView picker, nint row, nint component)
+        {
+            return this.values[(int)row];
+        }
 	}
 }

@@ -30,6 +30,8 @@ namespace welleDex
 		UIImage statusBackgroundImg;
 
 		public AVAudioPlayer player;
+		public Result result;
+		AudioQueueRecorder audioQueueRecorder;
 
 		public RecordViewController (IntPtr handle) : base (handle)
 		{
@@ -82,6 +84,136 @@ namespace welleDex
 				ResetRecorderStuff();
 				StartRecord();
 			}
+		}
+
+		void ResetRecorderStuff()
+		{
+			recorderCounter = new int[] { 0, 0, 0, 0 };
+			recording = false;
+			numberOfUploads = 0;
+			result = null;
+		}
+
+		void StartRecord()
+		{
+			recording = true;
+			recordingStartTime = DateTime.Now.ToString();
+			recorder[Settings.uploadCounter] = new Recorder(Settings.uploadCounter);
+			recorder[Settings.uploadCounter].Record(recorderCounter[Settings.uploadCounter]++);
+			audioQueueRecorder = new AudioQueueRecorder(this);
+			audioQueueRecorder.Start();
+			Analytics.StartRecording();
+
+			// 20 animation steps per 20-second part; each step turns the wheel and counts uploadTimerCount.
+			circleAnimation = true;
+			animationTimer = new System.Timers.Timer(1000);
+			animationTimer.Elapsed += (s, e) => {
+				uploadTimerCount++;
+				animationCounter++;
+				InvokeOnMainThread(delegate {
+					if (circleAnimation) {
+						circleRotation += 18;
+						circleImage.Transform = CGAffineTransform.MakeRotation((float)(circleRotation * Math.PI / 180f));
+					}
+				});
+			};
+			animationTimer.Start();
+
+			uploadTimer1 = new System.Timers.Timer(20000);
+			uploadTimer1.Elapsed += new ElapsedEventHandler(OnUploadTimerEvent);
+			uploadTimer1.Enabled = true;
+			uploadTimerCount = 0;
+		}
+
+		void StopRecord()
+		{
+			recording = false;
+			circleAnimation = false;
+			uploadTimer1.Stop();
+			animationTimer.Stop();
+			audioQueueRecorder.Stop();
+			recorder[Settings.uploadCounter].StopRecorder();
+			StopAnimation();
+			Analytics.StopRecording();
+		}
+
+		//Called by the AudioQueueRecorder's thread when it ends the recording
+		public void StopRecording()
+		{
+			InvokeOnMainThread(delegate {
+				if (recording) {
+					StopRecord();
+				}
+			});
+		}
+
+		//A part is finished every 20 seconds (after a save, after the time left of that part)
+		public void OnUploadTimerEvent(Object sender, ElapsedEventArgs e)
+		{
+			InvokeOnMainThread(delegate {
+				if (!recording) {
+					return;
+				}
+				uploadTimer1.Interval = 20000;
+				Upload(Settings.uploadCounter, false);
+				if (Settings.uploadCounter < 3) {
+					Settings.uploadCounter++;
+				} else {
+					Settings.uploadCounter = 0;
+				}
+				uploadTimerCount = 0;
+				StopAnimation();
+			});
+		}
+
+		void StopAnimation()
+		{
+			animationCounter = 0;
+			circleRotation = 0;
+			InvokeOnMainThread(delegate {
+				circleImage.Transform = CGAffineTransform.MakeRotation(0);
+			});
+		}
+
+		//Ends the part in this slot, goes on recording in the next slot and sends the part
+		async void Upload(int slot, bool final)
+		{
+			Recorder part = recorder[slot];
+			part.StopRecorder();
+			int next = (slot + 1) % 4;
+			recorder[next] = new Recorder(next);
+			recorder[next].Record(recorderCounter[next]++);
+			numberOfUploads++;
+			ShowResult(await ResultService.Upload(part.recordedFile, null, numberOfUploads, final));
+		}
+
+		//rawData null means the last call
+		public async void CallService(short[] rawData)
+		{
+			numberOfUploads++;
+			ShowResult(await ResultService.Upload(null, rawData, numberOfUploads, rawData == null));
+		}
+
+		//The first answer with a bird ends the recording and opens the result screen
+		void ShowResult(Result answer)
+		{
+			if (answer.items == null || answer.items.Count == 0) {
+				return;
+			}
+			InvokeOnMainThread(delegate {
+				if (result != null) {
+					return;
+				}
+				result = answer;
+				if (recording) {
+					StopRecord();
+				}
+				if (result.PathToAudio == null) {
+					result.PathToAudio = recorder[Settings.uploadCounter].recordedFile;
+				}
+				var resultViewController = Storyboard.InstantiateViewController("ResultViewController") as ResultViewController;
+				NavigationController.PushViewController(resultViewController, true);
+			});
 		}
 	}
 }

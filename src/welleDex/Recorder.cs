@@ -7,10 +7,8 @@ using System.IO;
 
 namespace welleDex
 {
-    public partial class Recorder
+    public partial class Recorder : RecorderBase
     {
-        AVAudioRecorder recorder;
-        AVAudioPlayer player;
         NSUrl url;
         AudioSettings settings;
         public string recordedFile;
@@ -70,11 +68,18 @@ namespace welleDex
             var strFilePath = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal) + "/Recordings";
             Directory.CreateDirectory(strFilePath);
             strFilePath = strFilePath + "/current" + recorderIndex + ".wav";
+            recordedFile = strFilePath;
             url = NSUrl.FromFilename(strFilePath);
             recorder = AVAudioRecorder.Create(url, dictionary, out error);
             recorder.Record();
 
             Console.WriteLine("Records to " + strFilePath);
+        }
+
+        void ClearRecorder()
+        {
+            if (recorder != null)
+                StopRecorder();
         }
 
         /// <summary>
@@ -169,5 +174,18 @@ namespace welleDex
                 Console.WriteLine(e.Message);
             }
         }
+    }
+
+    /// <summary>
+    /// A class cannot declare a member of its own name, so Recorder gets its Recorder and Player
+    /// from here.
+    /// </summary>
+    public class RecorderBase
+    {
+        protected AVAudioRecorder recorder;
+        protected AVAudioPlayer player;
+
+        public AVAudioRecorder Recorder { get { return recorder; } }
+        public AVAudioPlayer Player { get { return player; } set { player = value; } }
     }
 }

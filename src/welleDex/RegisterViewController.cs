@@ -2,6 +2,7 @@ using System;
 using Foundation;
 using UIKit;
 using System.Collections.Generic;
+using vallera;
 
 
 namespace welleDex
@@ -12,6 +13,14 @@ namespace welleDex
 		{
 		}
 
+		public override void ViewDidLoad()
+		{
+			base.ViewDidLoad ();
+			textFieldAge.EditingChanged += HandleEditingChanged;
+			textFieldEmail.EditingChanged += HandleEditingChanged;
+			textFieldUsername.EditingChanged += HandleEditingChanged;
+		}
+
 		public override void ViewWillAppear(bool animated)
 		{
 			base.ViewWillAppear (animated);
@@ -20,6 +29,7 @@ namespace welleDex
 			labelVersion.Text = "App-Version: " + vallera.AppConstants.APP_VERSION;
 			if (ValleRaAppSettings.Instance.IsRegistered)
 				labelUserKey.Text = "UserKey: " + ValleRaAppSettings.Instance.Customer.userKey;
+			UpdateUIStates ();
 
 		}
 
@@ -59,10 +69,8 @@ namespace welleDex
 				ValleRaAppSettings.Instance.Customer.gender = e.SelectedValue;
 				btnGender.SetTitle(ValleRaAppSettings.Instance.Customer.gender, UIControlState.Normal);
 			};
-			SelectPickerViewController pickerController = (SelectPickerViewController)SelectPickerViewController.Create (model);
-			// The picker is presented from PresentedViewController, so this controller must itself
-			// be presenting another controller when the button is tapped.
-			this.PresentedViewController.PresentViewController(pickerController, true, null);
+			SelectBirdViewController pickerController = (SelectBirdViewController)SelectBirdViewController.Create (model);
+			this.PresentViewController(pickerController, true, null);
 			// This is set after presentation. It preselects whichever value differs from the
 			// stored gender, and "male" is preselected when no gender is stored.
 			if (ValleRaAppSettings.Instance.Customer.gender == "male")

@@ -3,6 +3,7 @@ using Foundation;
 using UIKit;
 using AVFoundation;
 using System.Threading.Tasks;
+using vallera;
 
 namespace welleDex
 {
@@ -11,6 +12,12 @@ namespace welleDex
 		public AVAudioPlayer player;
 		private int playedMore;
 		private bool isResultWrong;
+		private readonly ValleRaPlusView doValleRaPlusView = new ValleRaPlusView ();
+
+		public ReportViewController (IntPtr handle) : base (handle)
+		{
+		}
+
 		#region View lifecycle
 
 		/// <summary>
@@ -48,24 +55,42 @@ namespace welleDex
 			if (names.Count > 0) 
 			{
 				labelBird1.Text = names [0];
+				selectBird1Button.SetTitle (names [0], UIControlState.Normal);
 			}
 			if (names.Count > 1)
 			{
 				labelBird2.Text = names [1];
+				selectBird2Button.SetTitle (names [1], UIControlState.Normal);
 			}
 			if (names.Count > 2) 
 			{
 				labelBird3.Text = names [2];
+				selectBird3Button.SetTitle (names [2], UIControlState.Normal);
 			}
 			if (names.Count > 3) 
 			{
 				labelBird4.Text = names [3];
+				selectBird4Button.SetTitle (names [3], UIControlState.Normal);
 			}
 
 			// Each appearance starts over: the result is assumed wrong and nothing is selected
 			// until the user picks a bird.
 			isResultWrong = true;
 			labelSelectedBird.SetTitle("", UIControlState.Normal);
+		}
+
+		/// <summary>
+		/// The bird picker opened from here hands its choice back through SetReturnValue.
+		/// </summary>
+		public override void PrepareForSegue (UIStoryboardSegue segue, NSObject sender)
+		{
+			var picker = segue.DestinationViewController as SelectBirdViewController;
+			if (picker != null)
+			{
+				picker.SetParentController (this);
+				picker.SetSelectedBird (ValleRaAppSettings.Instance.MyBird.species);
+				picker.ModalPresentationStyle = UIModalPresentationStyle.OverCurrentContext;
+			}
 		}
 
 		[Action("backButtonAction:")]
@@ -257,5 +282,63 @@ namespace welleDex
 		}
 
 		#endregion
+
+		/// <summary>
+		/// The arguments of a tap on a button of the ValleRa+ offer.
+		/// </summary>
+		public class UIButtonEventArgs : EventArgs
+		{
+			public UIButtonEventArgs (UIButton button)
+			{
+			}
+		}
+
+		public class ValleRaPlusButton : UIButton
+		{
+			public new event Action<object, UIButtonEventArgs> TouchUpInside;
+
+			public ValleRaPlusButton ()
+			{
+				base.TouchUpInside += (s, e) => TouchUpInside?.Invoke (this, new UIButtonEventArgs (this));
+			}
+		}
+
+		/// <summary>
+		/// The ValleRa+ offer; its delegate closes it on either button.
+		/// </summary>
+		public class ValleRaPlusView : UIView
+		{
+			public readonly ValleRaPlusButton AlertConfirmButton = new ValleRaPlusButton ();
+			public readonly ValleRaPlusButton AlertCancelButton = new ValleRaPlusButton ();
+			public readonly ValleRaPlusViewDelegate Delegate;
+
+			public ValleRaPlusView ()
+			{
+				Delegate = new ValleRaPlusViewDelegate (this);
+				AddSubview (AlertConfirmButton);
+				AddSubview (AlertCancelButton);
+				Hidden = true;
+			}
+		}
+
+		public class ValleRaPlusViewDelegate
+		{
+			readonly UIView view;
+
+			public ValleRaPlusViewDelegate (UIView view)
+			{
+				this.view = view;
+			}
+
+			public void ButtonPressed (object sender, UIButtonEventArgs e)
+			{
+				view.Hidden = true;
+			}
+
+			public void PurchaseIsNotPossible ()
+			{
+				view.Hidden = true;
+			}
+		}
 	}
 }

@@ -3,6 +3,7 @@ using Foundation;
 using UIKit;
 using AVFoundation;
 using Google.Analytics;
+using vallera;
 
 namespace welleDex
 {

@@ -23,6 +23,20 @@ namespace welleDex
 			resultVC = rvc;
 		}
 
+		public override nint RowsInSection (UITableView tableview, nint section)
+		{
+			return resultItems.Count;
+		}
+
+		public override UITableViewCell GetCell (UITableView tableView, NSIndexPath indexPath)
+		{
+			ResultTableViewCell cell = tableView.DequeueReusableCell ("ResultTableViewCell") as ResultTableViewCell;
+			ResultItem item = resultItems [indexPath.Row];
+			cell.UpdateCell (item.birdId, item.birdHitPercentage, UIImage.FromBundle (Settings.IMAGE_PATH + item.birdId),
+				System.IO.Path.Combine (NSBundle.MainBundle.BundlePath, Settings.AUDIO_PATH + item.birdId + ".wav"), resultVC, indexPath.Row);
+			return cell;
+		}
+
 		//Clicking on the row
 		public override void RowSelected (UITableView tableView, NSIndexPath indexPath)
 		{

@@ -47,6 +47,14 @@ namespace welleDex
             tipTimer.Elapsed += new ElapsedEventHandler(ShowResultTip);
             tipTimer.Interval = 500.0;
             recordingPlayedTimes = 0;
+
+            result = ResultItemHandler.Instance.result;
+            resultTableView.Source = new ResultTableViewSource(result.Items, this);
+            ResultItem best = result.Items[0];
+            bestResultLabel.Text = best.birdId;
+            bestResultImage.Image = UIImage.FromBundle(Settings.IMAGE_PATH + best.birdId);
+            labelBestPercentageHit.Text = String.Format(Settings.RESULT_MATCH_TEXT, Math.Round((double)best.birdHitPercentage, 1));
+            bestResultPrgBar.SetProgress(best.birdHitPercentage / 100, true);
         }
 
 		//Own recording first, then top result

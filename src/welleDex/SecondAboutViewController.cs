@@ -1,3 +1,4 @@
+using System;
 using Foundation;
 using UIKit;
 
@@ -6,6 +7,10 @@ namespace welleDex
 	//welleDex.SecondAboutViewController
 	public partial class SecondAboutViewController : FirstAboutViewController
 	{
+		public SecondAboutViewController (IntPtr handle) : base (handle)
+		{
+		}
+
 		public override void ViewDidLoad()
 		{
 			base.ViewDidLoad();

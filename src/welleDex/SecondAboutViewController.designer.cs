@@ -12,7 +12,6 @@ using Google.Analytics;
 
 namespace welleDex
 {
-	[Register ("SecondAboutViewController")]
 	partial class SecondAboutViewController
 	{
 		

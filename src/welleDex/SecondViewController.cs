@@ -1,3 +1,4 @@
+using System;
 using Foundation;
 using UIKit;
 
@@ -6,6 +7,10 @@ namespace welleDex
 	//welleDex.SecondViewController
 	public partial class SecondViewController : FirstViewController
 	{
+		public SecondViewController (IntPtr handle) : base (handle)
+		{
+		}
+
 		/// <summary>
 		/// Adds nothing to the base page yet.
 		/// </summary>

@@ -17,6 +17,16 @@ namespace welleDex
 		{
 		}
 
+		/// <summary>
+		/// The picker screen showing the given model's values instead of the bird list.
+		/// </summary>
+		public static SelectBirdViewController Create(PickerModel model)
+		{
+			var controller = (SelectBirdViewController)UIStoryboard.FromName ("Main", null).InstantiateViewController ("SelectBirdViewController");
+			controller.model = model;
+			return controller;
+		}
+
 		public void SetSelectedBird(string name)
 		{
 			selectedValue = name;
@@ -32,7 +42,7 @@ namespace welleDex
 			LogHandlerIOS.Debug ("SelectBirdViewController");
 			// The bird list is loaded only once per controller instance. Later appearances just
 			// reattach the handler.
-			if (birds == null) {
+			if (model == null) {
 				birds = vallera.Web.GetBirdItemsList ();
 				LogHandlerIOS.Debug ("Birds read");
 				items = new List<string> ();
@@ -48,6 +58,7 @@ namespace welleDex
 				model.SelectedValue = selectedValue;
 				model.PickerChanged += PickerChanged;
 			} else {
+				pickerBirdList.Model = model;
 
 				// Removing the handler before adding it stops it from being subscribed twice
 				// across appearances.

@@ -3,6 +3,7 @@ using Foundation;
 using UIKit;
 using Social;
 using MessageUI;
+using vallera;
 
 
 namespace welleDex
@@ -22,8 +23,8 @@ namespace welleDex
 			// must be set through SetItem before the view appears.
 			imageBird.Image = new
 				UIImage(System.IO.Path.Combine(Services.ImageDirectory,
-				myBird.species + AppConstants.IMAGE_EXTENSION));
-			labelBirdName.Text = "" + myBird.species + "";
+				myBird.Name + AppConstants.IMAGE_EXTENSION));
+			labelBirdName.Text = "" + myBird.Name + "";
 		}
 
 		public void SetItem(vallera.Bird bird)
@@ -42,11 +43,14 @@ namespace welleDex
 		partial void btnShareFacebookAction(NSObject sender)
 		{
 			new SocialShareHandler().execute("ShareFB");
+			ShareFacebook (imageBird.Image, labelBirdName.Text);
 		}
 
 		[Action("btnShareTwitterAction:")]
 		partial void btnShareTwitterAction (NSObject sender)
 		{
+			new SocialShareHandler().execute("ShareTwitter");
+			ShareTwitter (imageBird.Image, labelBirdName.Text);
 		}
 
 		[Action("btnShareInstagramAction:")]

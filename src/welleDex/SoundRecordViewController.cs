@@ -14,6 +14,7 @@ using Xamarin.InAppPurchase;
 using System.Net.Http;
 using System.Net.Http.Headers;
 using MediaPlayer;
+using vallera;
 
 namespace welleDex
 {
@@ -49,6 +50,7 @@ namespace welleDex
 		public override void ViewDidLoad()
 		{
 			base.ViewDidLoad ();
+			locManager = LocationManager.Instance;
 
 		}
 
@@ -65,6 +67,7 @@ namespace welleDex
 				Title = ValleRaAppSettings.Instance.MyBird.species
 			};
 			MPRemoteCommandCenter.Shared.TogglePlayPauseCommand.Enabled = false;
+			DEFAULTS.SetInt(0, "counter");
 			// When purchased, the reference sound plays while recording starts. When not
 			// purchased, the sound is loaded but not played. If the manager is not initialized,
 			// recording starts without loading any sound.
@@ -367,9 +370,10 @@ namespace welleDex
 				InvokeOnMainThread (() => {
 					var result = new AlertSubmit().ShowAlert(GlobalResources.Instance.DialogResultTryAgain);
 
+					DEFAULTS.SetInt(DEFAULTS.GetInt("counter") + 1, "counter");
 					LogHandlerIOS.Info(DEFAULTS.GetInt("counter"));
-					// Recording is retried while "counter" is at most 2; beyond that the result
-					// screen opens. This method does not change "counter".
+					// Recording is retried while "counter" (failed checks since the record button)
+					// is at most 2; beyond that the result screen opens.
 					if(DEFAULTS.GetInt("counter") <= 2)
 					{
 						PrepareForRecording();

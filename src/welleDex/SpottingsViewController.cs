@@ -30,6 +30,13 @@ namespace welleDex
 
 		public override void ViewWillAppear(bool animated)
 		{
+			base.ViewWillAppear (animated);
+			items = SpottingsHandler.Instance.spottings.items;
+			SpottingsTableView.Source = new SpottingTableViewSource (this, items);
+			SpottingsTableView.ReloadData ();
+			mapDelegate = new BirdMapDelegate (this);
+			SpottingsMapView.Delegate = mapDelegate;
+			AddMySpottingAnnotationsToMap ();
 		}
 
 		public override void ViewDidAppear(bool animated)
@@ -39,6 +46,24 @@ namespace welleDex
 
 		public override void ViewWillDisappear(bool animated)
 		{
+			base.ViewWillDisappear (animated);
+			if (player != null)
+				player.Stop ();
+		}
+
+		/// <summary>
+		/// Opens selectedSpotting on its own page.
+		/// </summary>
+		public void ShowSpottingPreviewViewController()
+		{
+			var vc = Storyboard.InstantiateViewController ("MySpottingViewController") as MySpottingViewController;
+			vc.SetItem (selectedSpotting);
+			PresentViewController (vc, true, null);
+		}
+
+		public void SetCurrentSelectedSpottingAndBird(vallera.Spotting spotting, vallera.Bird bird)
+		{
+			selectedSpotting = spotting;
 		}
 
 		#region Action Methods
@@ -129,18 +154,18 @@ namespace welleDex
 			// All annotations are removed first, so the loop below runs over the list left after
 			// removal.
 			SpottingsMapView.RemoveAnnotations (SpottingsMapView.Annotations);
-			foreach (SpottingAnnotation annotation in SpottingsMapView.Annotations) {
+			foreach (BirdSpottingAnnotation annotation in SpottingsMapView.Annotations) {
 				Console.WriteLine (annotation.Title);
 			}
 
 			foreach (Spotting spottingItem in items)
 			{
-				SpottingsMapView.AddAnnotation (new SpottingAnnotation(spottingItem.Coordinate, spottingItem.Title, spottingItem));
+				SpottingsMapView.AddAnnotation (new BirdSpottingAnnotation(spottingItem.Coordinate, spottingItem.Title, spottingItem));
 				Console.WriteLine ("added annotation Title: " + spottingItem.Title);
 			}
 			// The user's position is added with a null spotting, so code reading annotations must
 			// allow for null.
-			SpottingsMapView.AddAnnotation(new SpottingAnnotation(LocationManager.Instance.CurrentLocation.Coordinate, "Deine Position", null));
+			SpottingsMapView.AddAnnotation(new BirdSpottingAnnotation(LocationManager.Instance.CurrentLocation.Coordinate, "Deine Position", null));
 		}
 
 

@@ -12,7 +12,6 @@ using Google.Analytics;
 
 namespace welleDex
 {
-	[Register ("ThirdAboutViewController")]
 	partial class ThirdAboutViewController
 	{
 		

@@ -1,3 +1,4 @@
+using System;
 using Foundation;
 using UIKit;
 
@@ -6,6 +7,10 @@ namespace welleDex
 	//welleDex.ThirdViewController
 	public partial class ThirdViewController : FirstViewController
 	{
+		public ThirdViewController (IntPtr handle) : base (handle)
+		{
+		}
+
 		/// <summary>
 		/// Adds nothing to the base page yet.
 		/// </summary>

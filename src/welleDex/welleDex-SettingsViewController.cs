@@ -21,12 +21,8 @@ namespace welleDex
 	/// view controller.
 	/// </summary>
 	[Register ("SecondAboutViewController")]
-	public class SecondAboutViewController : FirstAboutViewController
+	public partial class SecondAboutViewController : FirstAboutViewController
 	{
-		public override void ViewDidLoad ()
-		{
-		}
-
 		/// <summary>
 		/// The selector string must match the connection in the storyboard or taps will not reach
 		/// this method.
@@ -34,27 +30,17 @@ namespace welleDex
 		[Action ("btnStartAction:")]
 		void btnStartAction (NSObject sender)
 		{
-		}
-
-		void ReleaseDesignerOutlets()
-		{
+			this.ReturnToStart ();
 		}
 	}
 
 	[Register ("ThirdAboutViewController")]
-	public class ThirdAboutViewController : FirstAboutViewController
+	public partial class ThirdAboutViewController : FirstAboutViewController
 	{
-		public override void ViewDidLoad ()
-		{
-		}
-
 		[Action ("btnStartAction:")]
 		void btnStartAction (NSObject sender)
 		{
-		}
-
-		void ReleaseDesignerOutlets()
-		{
+			this.ReturnToStart ();
 		}
 	}
 
@@ -67,6 +53,19 @@ namespace welleDex
 
 		public PageViewAboutDataSource(List<UIViewController> pages)
 		{
+			this.pages = pages;
+		}
+
+		public override UIViewController GetPreviousViewController (UIPageViewController pageViewController, UIViewController referenceViewController)
+		{
+			var index = pages.IndexOf (referenceViewController);
+			return index > 0 ? pages [index - 1] : null;
+		}
+
+		public override UIViewController GetNextViewController (UIPageViewController pageViewController, UIViewController referenceViewController)
+		{
+			var index = pages.IndexOf (referenceViewController);
+			return index >= 0 && index < pages.Count - 1 ? pages [index + 1] : null;
 		}
 	}
 
@@ -113,7 +112,7 @@ namespace welleDex
 		/// <summary>
 		/// The field is readonly, so it can be set only here or in a static constructor.
 		/// </summary>
-		static readonly BirdImageHandler _instance = null;
+		static readonly BirdImageHandler _instance = new BirdImageHandler();
 
 		public static BirdImageHandler Instance 
 		{

@@ -32,14 +32,31 @@ namespace welleDex
 		/// </summary>
 		public void UpdateCell(Bird bird, MySpottingViewController mysvc, int cellNumber)
 		{
+			theBird = bird;
+			mySpottingViewController = mysvc;
+			resultNumber = cellNumber;
+			labelTitle.Text = bird.Name;
+			btnPlaySound.SetBackgroundImage (UIImage.FromBundle (Settings.IMAGE_PATH + "ico-play"), UIControlState.Normal);
 		}
 
+		//Plays the bird's sound through the screen's player, a second tap stops it
 		partial void btnPlaySoundAction (NSObject sender)
 		{
+			if (mySpottingViewController.player != null && mySpottingViewController.player.Playing) {
+				mySpottingViewController.player.Stop ();
+				btnPlaySound.SetBackgroundImage (UIImage.FromBundle (Settings.IMAGE_PATH + "ico-play"), UIControlState.Normal);
+				return;
+			}
+			mySpottingViewController.player = AVAudioPlayer.FromUrl (NSUrl.FromFilename (System.IO.Path.Combine (NSBundle.MainBundle.BundlePath, Settings.AUDIO_PATH + theBird.AudioFilename)));
+			mySpottingViewController.player.FinishedPlaying += engine_PlayStatusChanged;
+			btnPlaySound.SetBackgroundImage (UIImage.FromBundle (Settings.IMAGE_PATH + "ico-stop"), UIControlState.Normal);
+			Analytics.PlaySoundResult (theBird.Name, resultNumber);
+			mySpottingViewController.player.Play ();
 		}
 
 		void engine_PlayStatusChanged (object s, AVStatusEventArgs e)
 		{
+			btnPlaySound.SetBackgroundImage (UIImage.FromBundle (Settings.IMAGE_PATH + "ico-play"), UIControlState.Normal);
 		}
 	}
 
@@ -57,10 +74,28 @@ namespace welleDex
 
 		public SimpleResultTableViewSource(List<ResultItem> items, MySpottingViewController rvc)
 		{
+			resultItems = items;
+			resultVC = rvc;
 		}
 
+		public override nint RowsInSection(UITableView tableview, nint section)
+		{
+			return resultItems.Count;
+		}
+
+		public override UITableViewCell GetCell(UITableView tableView, NSIndexPath indexPath)
+		{
+			SimpleResultTableViewCell cell = tableView.DequeueReusableCell("SimpleResultTableViewCell") as SimpleResultTableViewCell;
+			cell.UpdateCell(Bird.GetByName(resultItems[indexPath.Row].birdId), resultVC, indexPath.Row);
+			return cell;
+		}
+
+		//Shows the bird of the tapped row on the single bird page
 		public override void RowSelected(UITableView tableView, NSIndexPath indexPath)
 		{
+			ArchiveSingleBirdViewController vc = resultVC.Storyboard.InstantiateViewController("ArchiveSingleBirdViewController") as ArchiveSingleBirdViewController;
+			vc.SetBird(Bird.GetByName(resultItems[indexPath.Row].birdId));
+			resultVC.PresentViewController(vc, true, null);
 		}
 	}
 }

@@ -33,14 +33,39 @@ namespace welleDex
 
 		public void UpdateCell(string birdId, string title, string description, string audioPath, SpottingsViewController ssvc)
 		{
+			Bird bird = Bird.GetById (birdId);
+			if (bird != null)
+				imageBird.Image = UIImage.FromBundle (Settings.IMAGE_PATH + bird.ImageFilename);
+			labelTitle.Text = title;
+			labelDescription.Text = description;
+			pathToAudio = audioPath;
+			spottingsViewController = ssvc;
 		}
 
+		/// <summary>
+		/// Plays the row's sound in the controller's player; a tap on the playing row stops it.
+		/// </summary>
 		partial void playBirdSoundButtonAction (NSObject sender)
 		{
+			var vc = spottingsViewController;
+			if (vc.player != null && vc.player.Playing) {
+				vc.player.Stop ();
+				vc.currentPlayingButton.SetImage (UIImage.FromBundle ("btn_play.png"), UIControlState.Normal);
+				if (vc.currentPlayingButton == playBirdSoundButton)
+					return;
+			}
+			vc.player = AVAudioPlayer.FromUrl (NSUrl.FromFilename (pathToAudio));
+			if (vc.player == null)
+				return;
+			vc.currentPlayingButton = playBirdSoundButton;
+			vc.player.FinishedPlaying += engine_PlayStatusChanged;
+			playBirdSoundButton.SetImage (UIImage.FromBundle ("btn_stop.png"), UIControlState.Normal);
+			vc.player.Play ();
 		}
 
 		void engine_PlayStatusChanged (object s, AVStatusEventArgs e)
 		{
+			playBirdSoundButton.SetImage (UIImage.FromBundle ("btn_play.png"), UIControlState.Normal);
 		}
 	}
 
@@ -58,10 +83,29 @@ namespace welleDex
 
 		public SpottingTableViewSource(SpottingsViewController viewController, List<Spotting> spottingList)
 		{
+			ysvc = viewController;
+			items = spottingList;
+		}
+
+		public override nint RowsInSection(UITableView tableview, nint section)
+		{
+			return items.Count;
+		}
+
+		public override UITableViewCell GetCell(UITableView tableView, NSIndexPath indexPath)
+		{
+			SpottingTableViewCell cell = tableView.DequeueReusableCell ("SpottingTableViewCell") as SpottingTableViewCell;
+			Spotting spotting = items [indexPath.Row];
+			Bird bird = Bird.GetById (spotting.birdId);
+			cell.UpdateCell (spotting.birdId, spotting.Title, spotting.description,
+				bird == null ? null : Settings.AUDIO_PATH + bird.AudioFilename, ysvc);
+			return cell;
 		}
 
 		public override void RowSelected(UITableView tableView, NSIndexPath indexPath)
 		{
+			ysvc.selectedSpotting = items [indexPath.Row];
+			ysvc.ShowSpottingPreviewViewController ();
 		}
 
 		/// <summary>
@@ -70,6 +114,12 @@ namespace welleDex
 		/// </summary>
 		public override void CommitEditingStyle(UITableView tableView, UITableViewCellEditingStyle editingStyle, Foundation.NSIndexPath indexPath)
 		{
+			if (editingStyle == UITableViewCellEditingStyle.Delete) {
+				// items is the handler's own list, so DeleteSpotting removes the row's spotting from it.
+				SpottingsHandler.Instance.DeleteSpotting (items [indexPath.Row]);
+				tableView.DeleteRows (new NSIndexPath[] { indexPath }, UITableViewRowAnimation.Fade);
+				ysvc.UpdateSpottingAnnotationsMap ();
+			}
 		}
 	}
 }

@@ -1,0 +1,17 @@
+using Google.Analytics;
+
+namespace welleDex
+{
+	/// <summary>
+	/// Sends a share or report event to analytics, labelled with the outcome of the last report.
+	/// </summary>
+	public class SocialShareHandler
+	{
+		public static bool result;
+
+		public void execute (string kind)
+		{
+			GAI.SharedInstance.DefaultTracker.Send (DictionaryBuilder.CreateEvent ("social", kind, result.ToString (), null).Build ());
+		}
+	}
+}

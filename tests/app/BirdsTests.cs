@@ -1,0 +1,74 @@
+using System;
+using System.IO;
+using System.Linq;
+using UIKit;
+using Xunit;
+
+namespace tests
+{
+	[Collection("app")]
+	public class BirdsTests
+	{
+		// Opens the single bird page on the main loop, as a result row would, before the first command.
+		class Hook : StringReader
+		{
+			Action a;
+			public Hook(string s, Action a) : base(s) { this.a = a; }
+			public override string ReadLine() { a?.Invoke(); a = null; return base.ReadLine(); }
+		}
+
+		static string Row(string screen, string name) => screen.Split('\n').Single(l => l.Contains("\"" + name + "\""));
+
+		[Fact]
+		public void IndexListsBirdsAndFiltersByColour()
+		{
+			var s = StartTests.Run("tap btnStartBirdIndex:\ntap ButtonColor3Action:\ntap ButtonColor3Action:");
+			Assert.Contains("AllBirdsTableView: table 6 rows", s[1]);
+			Assert.Contains("AllBirdsTableView: table 2 rows", s[2]);
+			Assert.Contains("\"Blaumeise\"", s[2]);
+			Assert.Contains("\"Kohlmeise\"", s[2]);
+			Assert.Contains("btn_f_select_yellow.png", s[2]);
+			Assert.Contains("AllBirdsTableView: table 6 rows", s[3]);
+		}
+
+		[Fact]
+		public void RowOpensAndClosesOneAtATime()
+		{
+			var s = StartTests.Run("tap btnStartBirdIndex:\nrow AllBirdsTableView 1\nrow AllBirdsTableView 3\nrow AllBirdsTableView 3");
+			Assert.EndsWith("button hidden", Row(s[1], "Blaumeise").Trim());
+			Assert.EndsWith("playBirdSoundButton: button", Row(s[2], "Blaumeise").Trim());
+			Assert.EndsWith("button hidden", Row(s[3], "Blaumeise").Trim());
+			Assert.EndsWith("playBirdSoundButton: button", Row(s[3], "Rotkehlchen").Trim());
+			Assert.EndsWith("button hidden", Row(s[4], "Rotkehlchen").Trim());
+		}
+
+		[Fact]
+		public void RowPlaysItsBirdSound()
+		{
+			var s = StartTests.Run("tap btnStartBirdIndex:\nrow AllBirdsTableView 2\ntap playBirdSoundButtonAction: 2\nwait 1");
+			Assert.Contains("playing Kohlmeise.wav", s[3]);
+			Assert.Contains("btn_stop.png", Row(s[3], "Kohlmeise"));
+			Assert.Contains("btn_play.png", Row(s[4], "Kohlmeise"));
+		}
+
+		[Fact]
+		public void SingleBirdPageShowsSwipesWithWrappingAndPlays()
+		{
+			var (i, o, w) = (Console.In, Console.Out, new StringWriter());
+			Console.SetIn(new Hook("show\nswipe left\nswipe right\nswipe right\ntap btnSingleBirdPlaySoundAction:\nquit\n", () => {
+				var vc = (welleDex.ArchiveSingleBirdViewController)UIStoryboard.FromName("Main", null).InstantiateViewController("ArchiveSingleBirdViewController");
+				vc.SetBird(vallera.Bird.GetByName("Amsel"));
+				UIApplication.SharedApplication.KeyWindow.RootViewController.PresentViewController(vc, true, null);
+			}));
+			Console.SetOut(w);
+			try { UIApplication.Main(new string[0]); } finally { Console.SetIn(i); Console.SetOut(o); }
+			var s = w.ToString().Split("\n> ");
+			Assert.Contains("labelHeader: label \"Amsel\"", s[1]);
+			Assert.Contains("Turdus merula", s[1]);
+			Assert.Contains("labelHeader: label \"Haussperling\"", s[2]);
+			Assert.Contains("labelHeader: label \"Amsel\"", s[3]);
+			Assert.Contains("labelHeader: label \"Blaumeise\"", s[4]);
+			Assert.Contains("playing Blaumeise.wav", s[5]);
+		}
+	}
+}

@@ -1,0 +1,108 @@
+using System;
+using vallera;
+using Xunit;
+
+namespace tests
+{
+	[Collection("app")]
+	public class MySpottingTests
+	{
+		const string Open = "wait 0.5\ntap btnMySpottingsOutlet\nrow SpottingsTableView 0";
+
+		public MySpottingTests(ServiceFixture fixture)
+		{
+			Environment.SetEnvironmentVariable("GPS", "47.37,8.54");
+			Globals.Instance._handler.CreateSpottingDB();
+		}
+
+		// The newest spotting is the list's first row; its recording is a 500 Hz tone.
+		static Spotting Save(string birdId, params string[] found)
+		{
+			var s = new Spotting("Teich", "Am Morgen", birdId, RecordTests.Wav(500).Replace(".wav", ""));
+			s.result = new Result(0);
+			foreach (var b in found)
+				s.result.AddResultItem(new ResultItem(b, 80));
+			SpottingsHandler.Instance.SaveSpotting(s);
+			return s;
+		}
+
+		static SpottingItem Stored(Spotting s) => Globals.Instance._handler._db.conn.Find<SpottingItem>(s.Id);
+
+		[Fact]
+		public void ShowsSpottingWithResultAndOpensRowBird()
+		{
+			Save("2", "Kohlmeise");
+			var s = StartTests.Run(Open + "\nrow resultTableView 0");
+			Assert.Contains("labelTitle: label \"Teich\"", s[3]);
+			Assert.Contains("labelBirdName: label \"Blaumeise\"", s[3]);
+			Assert.Contains("imageBird: image Images/Blaumeise.png", s[3]);
+			Assert.Contains("textDescription: text \"Am Morgen\"", s[3]);
+			Assert.Contains("[0] btnPlaySound: button bg=Images/ico-play.png; imageLine: image -; labelTitle: label \"Kohlmeise\"", s[3]);
+			Assert.Contains("ViewRecognize: view hidden", s[3]);
+			Assert.Contains("labelHeader: label \"Kohlmeise\"", s[4]);
+		}
+
+		[Fact]
+		public void NewDescriptionAndPickedBirdAreStored()
+		{
+			var spotting = Save("2", "Amsel");
+			var s = StartTests.Run(Open + "\ntype textDescription Ein Reiher\ntap btnEditDoneAction:\ntap btnChooseBirdAction:\npick 4\ntap btnOKAction:\ntap btnSaveAction:");
+			Assert.Contains("btnEditDone: button\n", s[4]);
+			Assert.Contains("btnEditDone: button hidden", s[5]);
+			Assert.Contains("labelBirdName: label \"Buchfink\"", s[8]);
+			Assert.Equal(("Ein Reiher", "5"), (Stored(spotting).description, Stored(spotting).birdId));
+		}
+
+		[Fact]
+		public void EmptyDescriptionIsStoredEmpty()
+		{
+			var spotting = Save("2", "Amsel");
+			StartTests.Run(Open + "\ntype textDescription\ntap btnSaveAction:");
+			Assert.Equal("", Stored(spotting).description);
+		}
+
+		[Fact]
+		public void PlaysItsRecording()
+		{
+			Save("1", "Amsel");
+			var s = StartTests.Run(Open + "\ntap btnPlayOwnSoundAction:");
+			Assert.Contains("speaker: playing mic-500.wav", s[4]);
+		}
+
+		[Fact]
+		public void WithoutResultIsRecognizedThroughTheService()
+		{
+			Save("1");
+			var s = StartTests.Run(Open + "\ntap btnRecognizeAction:\nwait 1");
+			Assert.Contains("ViewRecognize: view\n", s[3]);
+			Assert.Contains("ViewResultDetails: view hidden", s[3]);
+			Assert.Contains("[0] btnPlaySound: button bg=Images/ico-play.png; imageLine: image -; labelTitle: label \"Amsel\"", s[5]);
+			Assert.Contains("ViewRecognize: view hidden", s[5]);
+		}
+
+		[Fact]
+		public void SharesItsBird()
+		{
+			Save("3", "Amsel");
+			var s = StartTests.Run(Open + "\ntap btnShareAction:");
+			Assert.Contains("== ShareViewController", s[4]);
+			Assert.Contains("labelBirdName: label \"Kohlmeise\"", s[4]);
+		}
+
+		[Fact]
+		public void BackReturnsToTheList()
+		{
+			Save("3", "Amsel");
+			Assert.Contains("== SpottingsViewController", StartTests.Run(Open + "\ntap btnBackAction:")[4]);
+		}
+
+		[Fact]
+		public void DeleteRemovesItAndGoesBack()
+		{
+			var spotting = Save("3", "Amsel");
+			var s = StartTests.Run(Open + "\ntap btnDeleteAction:");
+			Assert.Contains("== SpottingsViewController", s[4]);
+			Assert.Null(Stored(spotting));
+		}
+	}
+}
