@@ -65,16 +65,6 @@ namespace ReachabilityIOS
 		}
 
 		/// <summary>
-		/// The ad-hoc WiFi network is the link-local one, 169.254.0.0.
-		/// </summary>
-		public static NetworkStatus LocalWifiConnectionStatus ()
-		{
-			if (adHocWiFiNetworkReachability == null)
-				adHocWiFiNetworkReachability = Monitor (new SystemConfiguration.NetworkReachability (new IPAddress (new byte [] { 169, 254, 0, 0 })), reachabilityChangedWiFiNotification = OnChange);
-			return Status (adHocWiFiNetworkReachability);
-		}
-
-		/// <summary>
 		/// The host to check for remote reachability. It is null until a caller sets it.
 		/// </summary>
 		public static string HostName = null;
