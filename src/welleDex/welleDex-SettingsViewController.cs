@@ -47,25 +47,10 @@ namespace welleDex
 	/// <summary>
 	/// Supplies the about pages to the page view controller in the order of the given list.
 	/// </summary>
-	public class PageViewAboutDataSource: UIPageViewControllerDataSource
+	public class PageViewAboutDataSource: PageViewDataSource
 	{
-		private List<UIViewController> pages;
-
-		public PageViewAboutDataSource(List<UIViewController> pages)
+		public PageViewAboutDataSource(List<UIViewController> pages) : base (pages)
 		{
-			this.pages = pages;
-		}
-
-		public override UIViewController GetPreviousViewController (UIPageViewController pageViewController, UIViewController referenceViewController)
-		{
-			var index = pages.IndexOf (referenceViewController);
-			return index > 0 ? pages [index - 1] : null;
-		}
-
-		public override UIViewController GetNextViewController (UIPageViewController pageViewController, UIViewController referenceViewController)
-		{
-			var index = pages.IndexOf (referenceViewController);
-			return index >= 0 && index < pages.Count - 1 ? pages [index + 1] : null;
 		}
 	}
 
