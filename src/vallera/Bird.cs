@@ -111,6 +111,9 @@ namespace vallera
 		public string AudioFilename { get { return sounds [0].AudioPath; } }
 
 		[JsonIgnore]
+		public int Group { get { return sizeGroup; } }
+
+		[JsonIgnore]
 		public bool IsOpen { get; set; }
 
 		static List<Bird> Loaded {

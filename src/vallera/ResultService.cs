@@ -39,6 +39,10 @@ namespace vallera
 					handler.SetCurrentFileName(wavFile);
 				result.PathToAudio = wavFile;
 				handler.result = result;
+				// The best match becomes the user's bird, which the report and sound record screens read.
+				Bird bird = Bird.GetByName(result.items[0].birdId);
+				ValleRaAppSettings.Instance.MyBird.species = result.items[0].birdId;
+				ValleRaAppSettings.Instance.MyBird.group = bird == null ? 0 : bird.Group;
 				Analytics.BirdFound(upload);
 			} else {
 				Analytics.NoBirdFound(upload);

@@ -1,8 +1,7 @@
 // Stands in for CoreLocation: the GPS reports the position in the environment variable GPS ("lat,lon") on the main
-// loop shortly after StartUpdatingLocation; without GPS no fix comes.
+// loop right after StartUpdatingLocation; without GPS no fix comes.
 using System;
 using System.Globalization;
-using System.Threading.Tasks;
 using Foundation;
 
 namespace CoreLocation
@@ -62,14 +61,14 @@ namespace CoreLocation
 		public void StartUpdatingLocation ()
 		{
 			int me = ++run;
-			Task.Delay (100).ContinueWith (_ => MainThread.Post (() => {
+			MainThread.Post (() => {
 				var fix = CLLocation.FromGps ();
 				if (me != run || fix == null) return;
 				var old = Location;
 				Location = fix;
 				LocationsUpdated?.Invoke (this, new CLLocationsUpdatedEventArgs (new [] { fix }));
 				UpdatedLocation?.Invoke (this, new CLLocationUpdatedEventArgs (fix, old));
-			}));
+			});
 		}
 
 		public void StopUpdatingLocation () => run++;

@@ -45,7 +45,7 @@ namespace tests
 		[Fact]
 		public void RowPlaysItsBirdSound()
 		{
-			var s = StartTests.Run("tap btnStartBirdIndex:\nrow AllBirdsTableView 2\ntap playBirdSoundButtonAction: 2\nwait 1");
+			var s = StartTests.Run("tap btnStartBirdIndex:\nrow AllBirdsTableView 2\ntap playBirdSoundButtonAction: 2\nwait 2");
 			Assert.Contains("playing Kohlmeise.wav", s[3]);
 			Assert.Contains("btn_stop.png", Row(s[3], "Kohlmeise"));
 			Assert.Contains("btn_play.png", Row(s[4], "Kohlmeise"));

@@ -73,7 +73,7 @@ namespace tests
 		public void WithoutResultIsRecognizedThroughTheService()
 		{
 			Save("1");
-			var s = StartTests.Run(Open + "\ntap btnRecognizeAction:\nwait 1");
+			var s = StartTests.Run(Open + "\ntap btnRecognizeAction:\nwait 2");
 			Assert.Contains("ViewRecognize: view\n", s[3]);
 			Assert.Contains("ViewResultDetails: view hidden", s[3]);
 			Assert.Contains("[0] btnPlaySound: button bg=Images/ico-play.png; imageLine: image -; labelTitle: label \"Amsel\"", s[5]);

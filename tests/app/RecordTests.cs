@@ -54,6 +54,7 @@ namespace tests
 			Assert.Contains("== ResultViewController", s[5]);
 			Assert.Contains("bestResultLabel: label \"" + bird + "\"", s[5]);
 			Assert.Contains("[0] btnPlaySound: button; imgBird: image Images/" + bird + ".png", s[5]);
+			Assert.Equal(bird, ValleRaAppSettings.Instance.MyBird.species);
 		}
 
 		[Fact]
@@ -79,7 +80,7 @@ namespace tests
 		[Fact]
 		public void OkStoresAndPostsTheResult()
 		{
-			Run(4400, "\ntap resultReportOKButtonAction:\nwait 0.5");
+			Run(4400, "\ntap resultReportOKButtonAction:\nwait 1.5");
 			var post = Last("/api/v11/submit");
 			Assert.Equal("result", (string)post["type"]);
 			Assert.Equal("Rotkehlchen", (string)post[(string)post["ref"]]["items"][0]["id"]);

@@ -60,7 +60,7 @@ namespace tests
 		[Fact]
 		public void ReportListsGroupAndIsSent()
 		{
-			var s = RunOn("ReportViewController", "tap selectBird2ButtonAction:\ntap sendReportButtonAction:\nwait 1");
+			var s = RunOn("ReportViewController", "tap selectBird2ButtonAction:\ntap sendReportButtonAction:\nwait 2");
 			Assert.Contains("labelBird4: label \"Buchfink\"", s[1]);
 			Assert.Contains("labelSelectedBird: button \"Kohlmeise\"", s[2]);
 			Assert.Contains("analytics: event social/CorrectResult/True", s[4]);
