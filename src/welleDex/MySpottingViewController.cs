@@ -108,6 +108,9 @@ namespace welleDex
 				return;
 			}
 			new NetworkHandler ().Get (Constants.Variables.PINGURL).ContinueWith (ping => InvokeOnMainThread (delegate {
+				// A result that arrived meanwhile keeps its details shown.
+				if (!ViewResultDetails.Hidden)
+					return;
 				ViewRecognize.Hidden = ping.IsFaulted;
 				ViewRecognizeOffline.Hidden = !ping.IsFaulted;
 			}));

@@ -8,18 +8,13 @@ using Foundation;
 
 namespace AVFoundation
 {
-	public class AVStatusEventArgs : EventArgs
-	{
-		public AVStatusEventArgs (bool status) { Status = status; }
-		public bool Status { get; }
-	}
+	public class AVStatusEventArgs : EventArgs { }
 
 	public class AVAudioPlayer : NSObject
 	{
 		const double DefaultSeconds = 1;
 		string name;
-		double duration, offset;
-		DateTime started;
+		double duration;
 		Timer timer;
 
 		public event EventHandler<AVStatusEventArgs> FinishedPlaying;
@@ -82,14 +77,6 @@ namespace AVFoundation
 		}
 
 		public bool Playing { get; private set; }
-		public double Duration => duration;
-		public float Volume { get; set; } = 1;
-		public nint NumberOfLoops { get; set; }
-
-		public double CurrentTime {
-			get => Playing ? Math.Min (duration, offset + (DateTime.UtcNow - started).TotalSeconds) : offset;
-			set => offset = value;
-		}
 
 		public bool PrepareToPlay () => true;
 
@@ -98,20 +85,17 @@ namespace AVFoundation
 			if (name == null) return false;
 			if (Playing) return true;
 			Console.WriteLine ("speaker: playing " + Path.GetFileName (name) + " (" + duration.ToString ("0.##", System.Globalization.CultureInfo.InvariantCulture) + " s)");
-			started = DateTime.UtcNow;
 			Playing = true;
-			var left = NumberOfLoops < 0 ? Timeout.InfiniteTimeSpan : TimeSpan.FromSeconds (Math.Max (0, duration * ((long) NumberOfLoops + 1) - offset));
 			Timer t = null;
 			timer = t = new Timer (_ => MainThread.Post (() => { if (timer == t) Finish (); }));
-			t.Change (left, Timeout.InfiniteTimeSpan);
+			t.Change (TimeSpan.FromSeconds (duration), Timeout.InfiniteTimeSpan);
 			return true;
 		}
 
 		void Finish ()
 		{
 			Halt ();
-			offset = 0;
-			FinishedPlaying?.Invoke (this, new AVStatusEventArgs (true));
+			FinishedPlaying?.Invoke (this, new AVStatusEventArgs ());
 		}
 
 		void Halt ()
@@ -119,13 +103,6 @@ namespace AVFoundation
 			timer?.Dispose ();
 			timer = null;
 			Playing = false;
-		}
-
-		public void Pause ()
-		{
-			if (!Playing) return;
-			offset = CurrentTime;
-			Halt ();
 		}
 
 		public void Stop () => Halt ();

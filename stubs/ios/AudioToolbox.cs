@@ -21,14 +21,13 @@ namespace AudioToolbox
 		public int BytesPerPacket, FramesPerPacket, BytesPerFrame, ChannelsPerFrame, BitsPerChannel, Reserved;
 	}
 
-	// A queue buffer: AudioData points at pinned memory of AudioDataBytesCapacity bytes.
+	// A queue buffer: AudioData points at pinned memory the size it was allocated with.
 	public class AudioQueueBuffer
 	{
 		internal readonly byte [] Data;
 		internal AudioQueueBuffer (int size) { Data = GC.AllocateArray<byte> (size, true); AudioData = Marshal.UnsafeAddrOfPinnedArrayElement (Data, 0); }
 		public IntPtr AudioData { get; }
-		public uint AudioDataBytesCapacity => (uint) Data.Length;
-		public uint AudioDataByteSize { get; set; }
+		public uint AudioDataByteSize { get; internal set; }
 	}
 
 	public class InputCompletedEventArgs : EventArgs

@@ -12,9 +12,8 @@ namespace CoreAnimation
 
 	public class CABasicAnimation : CAAnimation
 	{
-		public string KeyPath { get; private set; }
 		public NSObject To { get; set; }
-		public static CABasicAnimation FromKeyPath (string path) => new CABasicAnimation { KeyPath = path };
+		public static CABasicAnimation FromKeyPath (string path) => new CABasicAnimation ();
 	}
 
 	public class CALayer : NSObject

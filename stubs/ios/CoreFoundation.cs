@@ -6,7 +6,6 @@ namespace CoreFoundation
 	public class CFRunLoop
 	{
 		public static CFRunLoop Current { get; } = new CFRunLoop ();
-		public static CFRunLoop Main => Current;
 		public static NSString ModeDefault { get; } = new NSString ("kCFRunLoopDefaultMode");
 	}
 }

@@ -17,8 +17,6 @@ namespace CoreLocation
 	{
 		public CLLocation (double latitude, double longitude) { Coordinate = new CLLocationCoordinate2D (latitude, longitude); }
 		public CLLocationCoordinate2D Coordinate { get; }
-		public double Altitude { get; }
-		public double HorizontalAccuracy { get; } = 5;
 
 		// The position in GPS, or null when it is unset or unreadable.
 		internal static CLLocation FromGps ()
@@ -39,9 +37,8 @@ namespace CoreLocation
 
 	public class CLLocationUpdatedEventArgs : EventArgs
 	{
-		public CLLocationUpdatedEventArgs (CLLocation newLocation, CLLocation oldLocation) { NewLocation = newLocation; OldLocation = oldLocation; }
+		public CLLocationUpdatedEventArgs (CLLocation newLocation) { NewLocation = newLocation; }
 		public CLLocation NewLocation { get; }
-		public CLLocation OldLocation { get; }
 	}
 
 	public class CLLocationManager : NSObject
@@ -50,13 +47,9 @@ namespace CoreLocation
 
 		public static bool LocationServicesEnabled => true;
 		public double DesiredAccuracy { get; set; }
-		public double DistanceFilter { get; set; }
-		public CLLocation Location { get; private set; }
 
 		public event EventHandler<CLLocationsUpdatedEventArgs> LocationsUpdated;
 		public event EventHandler<CLLocationUpdatedEventArgs> UpdatedLocation;
-
-		public void RequestWhenInUseAuthorization () { }
 
 		public void StartUpdatingLocation ()
 		{
@@ -64,10 +57,8 @@ namespace CoreLocation
 			MainThread.Post (() => {
 				var fix = CLLocation.FromGps ();
 				if (me != run || fix == null) return;
-				var old = Location;
-				Location = fix;
 				LocationsUpdated?.Invoke (this, new CLLocationsUpdatedEventArgs (new [] { fix }));
-				UpdatedLocation?.Invoke (this, new CLLocationUpdatedEventArgs (fix, old));
+				UpdatedLocation?.Invoke (this, new CLLocationUpdatedEventArgs (fix));
 			});
 		}
 

@@ -1,9 +1,8 @@
-// Stands in for MapKit: the map keeps its annotations, region and user location (from the GPS stand-in) and draws
-// nothing. The text loop's "pin <n>" taps the n-th annotation (0 = first) through the map's delegate, "callout" taps
-// the selected annotation's callout button, and the screen lists the pins (StandInDescribe).
+// Stands in for MapKit: the map keeps its annotations and centre and draws nothing. The text loop's "pin <n>" taps
+// the n-th annotation (0 = first) through the map's delegate, "callout" taps the selected annotation's callout button,
+// and the screen lists the pins (StandInDescribe).
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using CoreLocation;
 using Foundation;
 using UIKit;
@@ -14,60 +13,25 @@ namespace MapKit
 	{
 		CLLocationCoordinate2D Coordinate { get; }
 		string Title { get; }
-		string Subtitle { get; }
 	}
 
 	public abstract class MKAnnotation : NSObject, IMKAnnotation
 	{
 		public abstract CLLocationCoordinate2D Coordinate { get; }
 		public virtual string Title => null;
-		public virtual string Subtitle => null;
-	}
-
-	public class MKPointAnnotation : NSObject, IMKAnnotation
-	{
-		public CLLocationCoordinate2D Coordinate { get; set; }
-		public string Title { get; set; }
-		public string Subtitle { get; set; }
-	}
-
-	public class MKUserLocation : NSObject, IMKAnnotation
-	{
-		public CLLocation Location => CLLocation.FromGps ();
-		public CLLocationCoordinate2D Coordinate => Location?.Coordinate ?? default;
-		public string Title => "Current Location";
-		public string Subtitle => null;
-	}
-
-	public struct MKCoordinateSpan
-	{
-		public double LatitudeDelta, LongitudeDelta;
-		public MKCoordinateSpan (double latitudeDelta, double longitudeDelta) { LatitudeDelta = latitudeDelta; LongitudeDelta = longitudeDelta; }
-	}
-
-	public struct MKCoordinateRegion
-	{
-		public CLLocationCoordinate2D Center;
-		public MKCoordinateSpan Span;
-		public MKCoordinateRegion (CLLocationCoordinate2D center, MKCoordinateSpan span) { Center = center; Span = span; }
 	}
 
 	public class MKAnnotationView : UIView
 	{
-		public MKAnnotationView (IntPtr handle) : base (handle) { }
-		public MKAnnotationView (IMKAnnotation annotation, string reuseIdentifier) { Annotation = annotation; ReuseIdentifier = reuseIdentifier; }
+		public MKAnnotationView (IMKAnnotation annotation, string reuseIdentifier) { Annotation = annotation; }
 		public virtual IMKAnnotation Annotation { get; set; }
-		public string ReuseIdentifier { get; }
 		public bool CanShowCallout { get; set; }
 		public UIView RightCalloutAccessoryView { get; set; }
 		public UIView LeftCalloutAccessoryView { get; set; }
-		public UIImage Image { get; set; }
-		public bool Selected { get; set; }
 	}
 
 	public class MKPinAnnotationView : MKAnnotationView
 	{
-		public MKPinAnnotationView (IntPtr handle) : base (handle) { }
 		public MKPinAnnotationView (IMKAnnotation annotation, string reuseIdentifier) : base (annotation, reuseIdentifier) { }
 	}
 
@@ -84,21 +48,13 @@ namespace MapKit
 		readonly List<IMKAnnotation> annotations = new List<IMKAnnotation> ();
 		readonly Dictionary<IMKAnnotation, MKAnnotationView> views = new Dictionary<IMKAnnotation, MKAnnotationView> ();
 		MKAnnotationView selected;
-
-		public MKMapView () { }
-		public MKMapView (IntPtr handle) : base (handle) { }
+		CLLocationCoordinate2D center;
 
 		public MKMapViewDelegate Delegate { get; set; }
-		public bool ShowsUserLocation { get; set; }
-		public MKUserLocation UserLocation { get; } = new MKUserLocation ();
-		public MKCoordinateRegion Region { get; set; }
-		public void SetRegion (MKCoordinateRegion region, bool animated) => Region = region;
-		public void SetCenterCoordinate (CLLocationCoordinate2D coordinate, bool animated) => Region = new MKCoordinateRegion (coordinate, Region.Span);
+		public void SetCenterCoordinate (CLLocationCoordinate2D coordinate, bool animated) => center = coordinate;
 
 		public IMKAnnotation [] Annotations => annotations.ToArray ();
 		public void AddAnnotation (IMKAnnotation annotation) => annotations.Add (annotation);
-		public void AddAnnotations (params IMKAnnotation [] annotations) => this.annotations.AddRange (annotations);
-		public void RemoveAnnotation (IMKAnnotation annotation) => RemoveAnnotations (annotation);
 		public void RemoveAnnotations (params IMKAnnotation [] annotations)
 		{
 			foreach (var a in annotations) {
@@ -123,7 +79,6 @@ namespace MapKit
 			if (v == selected) return;
 			DeselectAnnotation (selected?.Annotation, animated);
 			selected = v;
-			v.Selected = true;
 			Delegate?.DidSelectAnnotationView (this, v);
 		}
 
@@ -132,7 +87,6 @@ namespace MapKit
 			if (selected == null || selected.Annotation != annotation) return;
 			var v = selected;
 			selected = null;
-			v.Selected = false;
 			Delegate?.DidDeselectAnnotationView (this, v);
 		}
 
@@ -158,7 +112,7 @@ namespace MapKit
 			return string.Join ("\n", lines);
 		}
 
-		internal override string Describe () => "map " + annotations.Count + " pins, center " + Region.Center + (ShowsUserLocation ? ", user location " + (UserLocation.Location?.Coordinate.ToString () ?? "unknown") : "");
+		internal override string Describe () => "map " + annotations.Count + " pins, center " + center;
 
 		internal override void Lines (List<string> lines, string indent)
 		{

@@ -18,7 +18,6 @@ namespace MessageUI
 	public class MFMessageComposeViewController : UIViewController
 	{
 		bool sent;
-		public static bool CanSendText => true;
 		public string [] Recipients { get; set; }
 		public string Body { get; set; }
 		public event EventHandler<MFMessageComposeResultEventArgs> Finished;

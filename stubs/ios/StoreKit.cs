@@ -17,14 +17,12 @@ namespace StoreKit
 	{
 		internal SKProduct (string id) { ProductIdentifier = id; }
 		public string ProductIdentifier { get; }
-		public string LocalizedTitle => ProductIdentifier;
 	}
 
 	public class SKPayment : NSObject
 	{
 		SKPayment (string id) { ProductIdentifier = id; }
 		public static SKPayment CreateFrom (string productIdentifier) => new SKPayment (productIdentifier);
-		public static SKPayment CreateFrom (SKProduct product) => new SKPayment (product.ProductIdentifier);
 		public string ProductIdentifier { get; }
 	}
 
@@ -33,12 +31,10 @@ namespace StoreKit
 		internal SKPaymentTransaction (SKPayment payment, SKPaymentTransactionState state, NSError error = null, SKPaymentTransaction original = null)
 		{
 			Payment = payment; TransactionState = state; Error = error; OriginalTransaction = original;
-			if (error == null) TransactionIdentifier = Guid.NewGuid ().ToString ();
 		}
 		public SKPayment Payment { get; }
 		public SKPaymentTransactionState TransactionState { get; }
 		public NSError Error { get; }
-		public string TransactionIdentifier { get; }
 		public SKPaymentTransaction OriginalTransaction { get; }
 	}
 
@@ -57,10 +53,8 @@ namespace StoreKit
 		internal static readonly SortedSet<string> Named = new SortedSet<string> ();
 
 		public static SKPaymentQueue DefaultQueue { get; } = new SKPaymentQueue ();
-		public static bool CanMakePayments => true;
 
 		public void AddTransactionObserver (SKPaymentTransactionObserver observer) { lock (observers) observers.Add (observer); }
-		public void RemoveTransactionObserver (SKPaymentTransactionObserver observer) { lock (observers) observers.Remove (observer); }
 
 		public void AddPayment (SKPayment payment)
 		{

@@ -13,11 +13,10 @@ namespace SystemConfiguration
 	[Flags]
 	public enum NetworkReachabilityFlags
 	{
-		TransientConnection = 1, Reachable = 2, ConnectionRequired = 4, ConnectionOnTraffic = 8, InterventionRequired = 16,
-		ConnectionOnDemand = 32, IsLocalAddress = 65536, IsDirect = 131072, IsWWAN = 262144, ConnectionAutomatic = 8
+		Reachable = 2, IsWWAN = 262144
 	}
 
-	public class NetworkReachability : IDisposable
+	public class NetworkReachability
 	{
 		public delegate void Notification (NetworkReachabilityFlags flags);
 
@@ -52,19 +51,13 @@ namespace SystemConfiguration
 
 		public void SetNotification (Notification callback) { notification = callback; Tell (); }
 
-		public bool Schedule () { scheduled = true; Tell (); return true; }
-
-		public bool Schedule (CFRunLoop runLoop, NSString mode) => Schedule ();
-
-		public bool Unschedule () { scheduled = false; return true; }
+		public bool Schedule (CFRunLoop runLoop, NSString mode) { scheduled = true; Tell (); return true; }
 
 		void Tell ()
 		{
 			var n = notification;
 			if (scheduled && n != null)
-				Task.Run (() => { TryGetFlags (out var f); MainThread.Post (() => { if (scheduled && notification == n) n (f); }); });
+				Task.Run (() => { TryGetFlags (out var f); MainThread.Post (() => { if (notification == n) n (f); }); });
 		}
-
-		public void Dispose () => Unschedule ();
 	}
 }
