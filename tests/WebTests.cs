@@ -43,7 +43,7 @@ namespace tests
 		{
 			var bird = birds[2];
 			Globals.Instance._handler.CreateSpottingDB();
-			await new SpottingModel("Meise", "", (string)bird["id"], "rec") { latitude = 46.5, longitude = 7.25 }.SaveAndSyncDBAsync();
+			await new SpottingModel("Meise", "", (string)bird["id"], "rec") { latitude = 46.5, longitude = 7.25, result = new Result(0) }.SaveAndSyncDBAsync();
 
 			Assert.True((await Web.AllowSpotting(46.5002, 7.25, 70)).IsSuccessStatusCode);
 			Assert.Equal((string)bird["name"], Group(46.5002, 7.25).Last().species);

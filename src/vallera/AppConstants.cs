@@ -2,7 +2,8 @@ namespace vallera
 {
 	public static class AppConstants
 	{
-		public const string APP_VERSION = "1.0";
+		// The version that Info.plist gives, as the data service receives it.
+		public static readonly string APP_VERSION = Foundation.NSBundle.MainBundle.BundleShortVersionString;
 		public const string NO_GENDER = "";
 		public const int NUMBER_BIRDS_GROUP = 4;
 		public const string IMAGE_EXTENSION = ".png";

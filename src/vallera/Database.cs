@@ -83,9 +83,9 @@ namespace vallera
 		/// Adds the spotting row and its item row under the same Id, and returns that Id.
 		/// </summary>
 		public int SaveSpotting(string spottingId, string recordingFile, string birdId, string title, string description,
-			DateTimeOffset registered, bool collected, int speciesInView, int speciesInArea) {
+			DateTimeOffset registered, bool collected, int speciesInView, int speciesInArea, double latitude, double longitude) {
 			var row = new SpottingRow { spottingId = spottingId, recordingFile = recordingFile, birdId = birdId, registered = registered,
-				collected = collected, saved = true, speciesInView = speciesInView, speciesInArea = speciesInArea };
+				collected = collected, saved = true, speciesInView = speciesInView, speciesInArea = speciesInArea, latitude = latitude, longitude = longitude };
 			conn.Insert (row);
 			conn.Insert (new SpottingItem { Id = row.Id, spottingId = spottingId, title = title, description = description,
 				birdId = birdId, bestAudioClip = recordingFile });
@@ -154,6 +154,8 @@ namespace vallera
 		public bool saved { get; set; }
 		public int speciesInView { get; set; }
 		public int speciesInArea { get; set; }
+		public double latitude { get; set; }
+		public double longitude { get; set; }
 		[Ignore]
 		public int result { get; set; }
 	}

@@ -39,6 +39,7 @@ namespace vallera
 					handler.SetCurrentFileName(wavFile);
 				result.PathToAudio = wavFile;
 				handler.result = result;
+				handler.resultSavedInSpotting = false;
 				// The best match becomes the user's bird, which the report and sound record screens read.
 				Bird bird = Bird.GetByName(result.items[0].birdId);
 				ValleRaAppSettings.Instance.MyBird.species = result.items[0].birdId;

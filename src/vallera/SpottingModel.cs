@@ -16,6 +16,19 @@ namespace vallera
 			: base (title, description, birdId, recordingFile) {
 		}
 
+		/// <summary>
+		/// A stored spotting with new texts: its ids, recording file, time and position stay as stored.
+		/// </summary>
+		public SpottingModel (Spotting spotting, string title, string description, string birdId)
+			: base (title, description, birdId, null) {
+			Id = spotting.Id;
+			spottingId = spotting.spottingId;
+			recordingFile = spotting.recordingFile;
+			registered = spotting.registered;
+			latitude = spotting.latitude;
+			longitude = spotting.longitude;
+		}
+
 		static readonly SpottingModel _instance = new SpottingModel ();
 		public static SpottingModel Instance {
 			get {
@@ -28,11 +41,12 @@ namespace vallera
 		}
 
 		/// <summary>
-		/// Stores the spotting in the local database, then posts it to the spotting service and
-		/// returns the answer.
+		/// Stores a new spotting with its result in the local database (a stored one keeps its rows),
+		/// then posts it to the spotting service and returns the answer.
 		/// </summary>
 		public async Task<string> SaveAndSyncDBAsync () {
-			DatabaseHandler.Instance.SaveSpottingToDB (this);
+			if (Id == 0)
+				SpottingsHandler.Instance.SaveSpotting (this);
 			return await new NetworkHandler ().Post (JsonConvert.SerializeObject (this), Constants.Variables.BASEURL + Constants.Variables.SPOTTING);
 		}
 	}

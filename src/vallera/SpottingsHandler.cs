@@ -74,6 +74,8 @@ namespace vallera
 				spottingItem.saved = item.saved;
 				spottingItem.Id = item.Id;
 				spottingItem.collected = item.collected;
+				spottingItem.latitude = item.latitude;
+				spottingItem.longitude = item.longitude;
 
 				spottingItem.result.speciesInArea = item.speciesInArea;
 
@@ -95,7 +97,7 @@ namespace vallera
 		{
 			spotting.Id = Globals.Instance._handler._db.SaveSpotting (spotting.spottingId, spotting.recordingFile, spotting.birdId,
 				spotting.Title, spotting.description, spotting.registered, spotting.collected, 
-				spotting.result.speciesInView, spotting.result.speciesInArea);
+				spotting.result.speciesInView, spotting.result.speciesInArea, spotting.latitude, spotting.longitude);
 			spotting.result.spottingId = spotting.Id;
 			Globals.Instance._handler.SaveResultToDB (spotting.result);
 		}
@@ -125,7 +127,7 @@ namespace vallera
 			Globals.Instance._handler._db.UpdateSpotting (spotting.spottingId, title, description, birdId,
 				spotting.collected, spotting.result.speciesInView, spotting.result.speciesInArea);
 
-			SpottingModel spottingModel = new SpottingModel(title, description, birdId, spotting.recordingFile);
+			SpottingModel spottingModel = new SpottingModel(spotting, title, description, birdId);
 			await spottingModel.SaveAndSyncDBAsync();
 		}
 

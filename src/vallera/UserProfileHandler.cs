@@ -160,7 +160,13 @@ namespace vallera
 		/// </summary>
 		public void SaveSettings() {
 			Globals.Instance._handler.CleanTable ();
+			SaveUserProfile ();
+		}
 
+		/// <summary>
+		/// Writes the profile into the user row and leaves the spottings and results alone.
+		/// </summary>
+		public void SaveUserProfile() {
 			// Zero is switched to 1 before saving; any other value is kept.
 			if (firstTimeStarted == 0) // First time started in this version!!!
 				firstTimeStarted = 1;

@@ -50,58 +50,14 @@ namespace welleDex
 
 		public void Start()
 		{
-			rawData = new short[SampleRate * MaxRecordingTime];
-			indexNextRawData = 0;
-			BufferCount = CountAudioBuffers;
-			AudioBufferSize = AudioBufferLength * BitsPerChannel / 8 * Channels;
-
-			var audioFormat = new AudioStreamBasicDescription
-			{
-				SampleRate = SampleRate,
-				Format = AudioFormatType.LinearPCM,
-				FormatFlags = AudioFormatFlags.LinearPCMIsSignedInteger | AudioFormatFlags.LinearPCMIsPacked,
-				FramesPerPacket = 1,
-				ChannelsPerFrame = Channels,
-				BitsPerChannel = BitsPerChannel,
-				BytesPerPacket = 2,
-				BytesPerFrame = 2,
-				Reserved = 0
-			};
-			inputAudioQueue = new InputAudioQueue(audioFormat);
-			inputAudioQueue.InputCompleted += HandleInputCompleted;
-			for (int i = 0; i < BufferCount; ++i)
-				inputAudioQueue.EnqueueBuffer(inputAudioQueue.AllocateBuffer(AudioBufferSize));
-			inputAudioQueue.Start();
 		}
 
 		public void Stop()
 		{
-			if (inputAudioQueue != null)
-			{
-				inputAudioQueue.Stop();
-				inputAudioQueue.Dispose();
-				inputAudioQueue = null;
-			}
 		}
 
-		/// <summary>
-		/// Copies each full buffer into rawData until it holds MaxRecordingTime seconds.
-		/// </summary>
 		private void HandleInputCompleted(object sender, InputCompletedEventArgs e)
 		{
-			unsafe
-			{
-				int count = (int)(e.Buffer.AudioDataByteSize / 2);
-				byte* arr = (byte*)e.Buffer.AudioData.ToPointer();
-				for (int i = 0; i < count && indexNextRawData < rawData.Length; i++)
-				{
-					rawData[indexNextRawData] = (short)(arr[2 * i] | (arr[2 * i + 1] << 8));
-					indexNextRawData++;
-				}
-			}
-
-			if (indexNextRawData < rawData.Length && inputAudioQueue != null)
-				inputAudioQueue.EnqueueBuffer(e.Buffer);
 		}
 	}
 }

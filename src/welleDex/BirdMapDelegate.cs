@@ -28,7 +28,8 @@ namespace welleDex
 			view.Annotation = annotation;
 			view.CanShowCallout = true;
 			view.LeftCalloutAccessoryView = new UIImageView ();
-			view.RightCalloutAccessoryView = UIButton.FromType (UIButtonType.DetailDisclosure);
+			// The user's own position has no spotting to open.
+			view.RightCalloutAccessoryView = ((BirdSpottingAnnotation)annotation).spotting == null ? null : UIButton.FromType (UIButtonType.DetailDisclosure);
 			return view;
 		}
 
@@ -39,6 +40,9 @@ namespace welleDex
 		{		
 			// Should attach custom BirdMapView instead of system callout
 			BirdSpottingAnnotation annotation = (BirdSpottingAnnotation)view.Annotation;
+			// The user's own position comes with a null spotting and shows no bird.
+			if (annotation.spotting == null)
+				return;
 
 			NSBundle Bundle = NSBundle.MainBundle;
 

@@ -20,7 +20,7 @@ namespace welleDex
 			if (productId != BuyViewController.getPurchaseProductId ())
 				return;
 			vallera.UserProfileHandler.Instance.EnableValleRaPlus ();
-			vallera.UserProfileHandler.Instance.SaveSettings ();
+			vallera.UserProfileHandler.Instance.SaveUserProfile ();
 		}
 
 		protected override void RestoreTransaction (string productId)

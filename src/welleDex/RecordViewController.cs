@@ -179,10 +179,13 @@ namespace welleDex
 		async void Upload(int slot, bool final)
 		{
 			Recorder part = recorder[slot];
-			part.StopRecorder();
 			int next = (slot + 1) % 4;
-			recorder[next] = new Recorder(next);
-			recorder[next].Record(recorderCounter[next]++);
+			// After a stop the part is already stopped, and no next part starts.
+			if (recording) {
+				part.StopRecorder();
+				recorder[next] = new Recorder(next);
+				recorder[next].Record(recorderCounter[next]++);
+			}
 			numberOfUploads++;
 			ShowResult(await ResultService.Upload(part.recordedFile, null, numberOfUploads, final));
 		}

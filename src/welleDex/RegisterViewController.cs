@@ -19,6 +19,8 @@ namespace welleDex
 			textFieldAge.EditingChanged += HandleEditingChanged;
 			textFieldEmail.EditingChanged += HandleEditingChanged;
 			textFieldUsername.EditingChanged += HandleEditingChanged;
+			// The stored user fills the form once, when it opens; later appearances keep typed text.
+			UpdateUIStates ();
 		}
 
 		public override void ViewWillAppear(bool animated)
@@ -29,7 +31,6 @@ namespace welleDex
 			labelVersion.Text = "App-Version: " + vallera.AppConstants.APP_VERSION;
 			if (ValleRaAppSettings.Instance.IsRegistered)
 				labelUserKey.Text = "UserKey: " + ValleRaAppSettings.Instance.Customer.userKey;
-			UpdateUIStates ();
 
 		}
 

@@ -29,6 +29,8 @@ namespace welleDex
 			if (retValue != null)
 			{
 				labelSelectedBird.SetTitle(retValue, UIControlState.Normal);
+				// The pick becomes the chosen-bird button's choice, which selects it when tapped.
+				selectChoosenBirdButton.SetTitle(retValue, UIControlState.Normal);
 				ValleRaAppSettings.Instance.Customer.setRepairBirdName(retValue);
 			}
 		}

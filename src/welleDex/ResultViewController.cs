@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using Foundation;
 using UIKit;
 using vallera;
@@ -155,6 +156,11 @@ namespace welleDex
 					player.Stop();
 				}
 			}
+			// Leaves the way the screen was opened: popped when pushed, dismissed when presented.
+			if (NavigationController != null)
+				NavigationController.PopViewController (true);
+			else
+				DismissViewController (true, null);
 		}
 
 		//Clicking on one of result rows
@@ -278,12 +284,33 @@ namespace welleDex
 			resultPost [jo ["name"]] = jo;
 			RestService rest = new RestService (Settings.SUBMIT_URL);
 			rest.executePost (resultPost);
+			SaveResultInSpotting ();
 		}
 
 		[Action ("saveResultAction:")]
 		private void saveResultAction(NSObject sender){
 			saveResultButton.Hidden = true;
 			result.Save ();
+			SaveResultInSpotting ();
+		}
+
+		/// <summary>
+		/// Keeps the result once as a spotting of its best bird, at the last GPS fix, with its own copy of the
+		/// recording (the recorder slots are written over by the next recording); it is posted to the spotting service.
+		/// </summary>
+		private void SaveResultInSpotting (){
+			ResultItemHandler handler = ResultItemHandler.Instance;
+			if (handler.resultSavedInSpotting)
+				return;
+			handler.resultSavedInSpotting = true;
+			Bird bird = Bird.GetByName (result.Items [0].birdId);
+			string recording = Path.Combine (Services.AppPath, handler.recordingId);
+			File.Copy (result.PathToAudio, recording + ".wav", true);
+			SpottingModel spotting = new SpottingModel (bird.Name, "", bird.Id, recording) {
+				latitude = LocationManager.latitude, longitude = LocationManager.longitude, result = result
+			};
+			spotting.SaveAndSyncDBAsync ();
+			SpottingsHandler.Instance.AddSpotting (spotting);
 		}
 
 		private void ShowMySpottingViewController (){

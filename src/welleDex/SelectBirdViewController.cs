@@ -56,6 +56,8 @@ namespace welleDex
 				pickerBirdList.Model = model;
 				// Preselects the name passed in through SetSelectedBird.
 				model.SelectedValue = selectedValue;
+				if (model.selectedRow >= 0)
+					pickerBirdList.Select (model.selectedRow, 0, false);
 				model.PickerChanged += PickerChanged;
 			} else {
 				pickerBirdList.Model = model;

@@ -18,5 +18,13 @@ namespace welleDex
 		{
 			base.ViewDidLoad();
 		}
+
+		/// <summary>
+		/// The last tutorial page's start button returns to the start screen, as the about pages' one does.
+		/// </summary>
+		partial void btnStartAction (NSObject sender)
+		{
+			this.ReturnToStart ();
+		}
 	}
 }

@@ -214,6 +214,7 @@ namespace UIKit
 			var cell = Views (content).Select (v => v.view).OfType<UITableView> ().Where (t => !t.Hidden)
 				.Select (t => t.CellAt (NSIndexPath.FromRowSection (row, 0))).FirstOrDefault (c => c != null) ?? throw new Exception ("no row " + row + " here");
 			var sender = Sender (cell, name);
+			if (sender is UIControl c && (!c.Enabled || c.Hidden)) throw new Exception ("the button of " + name + " in row " + row + " is " + (c.Hidden ? "hidden" : "disabled"));
 			foreach (var t in new NSObject [] { cell }.Concat (Targets (content))) {
 				var m = ActionMethod (t, name);
 				if (m != null) { Invoke (t, m, sender); (sender as UIControl)?.Tapped (); return; }

@@ -34,9 +34,13 @@ namespace tests
 		}
 
 		[Fact]
-		public void PaidBuyUnlocksValleRaPlusAndKeepsIt()
+		public void PaidBuyUnlocksValleRaPlusAndKeepsItAndTheSpottings()
 		{
+			Globals.Instance._handler.CreateSpottingDB();
+			var spotting = new Spotting("Hecke", "", "3", "rec") { result = new Result(0) };
+			SpottingsHandler.Instance.SaveSpotting(spotting);
 			var s = RunPaid(ToBuy + "tap buyButtonAction:");
+			Assert.NotNull(Globals.Instance._handler._db.conn.Find<SpottingRow>(spotting.Id));
 			Assert.Contains("buyButtonOutlet: button \"ValleRa+ purchased\" disabled", s[3]);
 			Assert.True(ValleRaPlusManager.Instance.IsPurchased);
 			Assert.Equal(UserProfileHandler.USERTYPE_FULL, Globals.Instance._handler._db.GetuserUserType(DatabaseHandler._user_id));

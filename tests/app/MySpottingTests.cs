@@ -1,4 +1,8 @@
 using System;
+using System.Linq;
+using System.Threading;
+using Newtonsoft.Json.Linq;
+using StandIn;
 using vallera;
 using Xunit;
 
@@ -32,7 +36,7 @@ namespace tests
 		public void ShowsSpottingWithResultAndOpensRowBird()
 		{
 			Save("2", "Kohlmeise");
-			var s = StartTests.Run(Open + "\nrow resultTableView 0");
+			var s = StartTests.Run(Open + "\nrow resultTableView 0\ntap btnSingleBirdBackAction:");
 			Assert.Contains("labelTitle: label \"Teich\"", s[3]);
 			Assert.Contains("labelBirdName: label \"Blaumeise\"", s[3]);
 			Assert.Contains("imageBird: image Images/Blaumeise.png", s[3]);
@@ -40,17 +44,26 @@ namespace tests
 			Assert.Contains("[0] btnPlaySound: button bg=Images/ico-play.png; imageLine: image -; labelTitle: label \"Kohlmeise\"", s[3]);
 			Assert.Contains("ViewRecognize: view hidden", s[3]);
 			Assert.Contains("labelHeader: label \"Kohlmeise\"", s[4]);
+			Assert.Contains("== MySpottingViewController", s[5]);
 		}
 
+		// The save keeps the one stored spotting and posts it to the spotting service under its own id and recording.
 		[Fact]
-		public void NewDescriptionAndPickedBirdAreStored()
+		public void NewDescriptionAndPickedBirdAreStoredAndSynced()
 		{
 			var spotting = Save("2", "Amsel");
+			int rows = Globals.Instance._handler._db.conn.ExecuteScalar<int>("SELECT (SELECT count(*) FROM SpottingRow) + (SELECT count(*) FROM Spotting)");
 			var s = StartTests.Run(Open + "\ntype textDescription Ein Reiher\ntap btnEditDoneAction:\ntap btnChooseBirdAction:\npick 4\ntap btnOKAction:\ntap btnSaveAction:");
 			Assert.Contains("btnEditDone: button\n", s[4]);
 			Assert.Contains("btnEditDone: button hidden", s[5]);
+			Assert.Contains("[1] Blaumeise *", s[6]);
 			Assert.Contains("labelBirdName: label \"Buchfink\"", s[8]);
 			Assert.Equal(("Ein Reiher", "5"), (Stored(spotting).description, Stored(spotting).birdId));
+			Assert.Equal(rows, Globals.Instance._handler._db.conn.ExecuteScalar<int>("SELECT (SELECT count(*) FROM SpottingRow) + (SELECT count(*) FROM Spotting)"));
+			JObject post = null;
+			Assert.True(SpinWait.SpinUntil(() => (post = WebServiceStandIn.Received.Where(r => r.Method == "POST" && r.Url.EndsWith("/api/v11/spotting"))
+				.Select(r => JObject.Parse(r.Body)).LastOrDefault(j => (string)j["spottingId"] == spotting.spottingId)) != null, 5000));
+			Assert.Equal((spotting.recordingFile, "Ein Reiher", "5"), ((string)post["recordingFile"], (string)post["description"], (string)post["birdId"]));
 		}
 
 		[Fact]

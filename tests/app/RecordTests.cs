@@ -58,23 +58,44 @@ namespace tests
 		}
 
 		[Fact]
-		public void SilenceReportsNoBirdAndSecondTapStops()
+		public void SilenceReportsNoBirdAndSecondTapStopsAndSaveSendsTheStoppedPart()
 		{
-			var s = Run(0, "\ntap recordButtonAction:");
+			var s = Run(0, "\ntap recordButtonAction:\ntap btnSaveAction:\nwait 2");
 			Assert.Contains("event result/no-bird-found/", s[5]);
 			Assert.Contains("== RecordViewController", s[5]);
 			Assert.Contains("event click/stop-recording/", s[6]);
+			Assert.DoesNotContain("\n! ", s[7]);
+			Assert.Contains("event result/no-bird-found/", s[8]);
 		}
 
 		[Fact]
-		public void ResultPlaysRecordingSavesAndOpensBird()
+		public void ResultPlaysRecordingSavesAndOpensBirdAndBothGoBack()
 		{
-			var s = Run(1800, "\nwait 1\ntap saveResultAction:\nrow resultTableView 0");
+			var s = Run(1800, "\nwait 1\ntap saveResultAction:\nrow resultTableView 0\ntap btnSingleBirdBackAction:\ntap backButtonAction:");
 			Assert.Contains("speaker: playing current", s[5] + s[6]);
 			Assert.Contains("saveResultButton: button hidden", s[7]);
 			Assert.Equal(1, Saved());
 			Assert.Contains("== ArchiveSingleBirdViewController", s[8]);
 			Assert.Contains("labelHeader: label \"Blaumeise\"", s[8]);
+			Assert.Contains("== ResultViewController", s[9]);
+			Assert.Contains("== RecordViewController", s[10]);
+		}
+
+		// Save and OK keep the result as one spotting: listed after a new start at the GPS fix, with its own
+		// recording, and known to the spotting service there.
+		[Fact]
+		public void SavedResultIsOneSpottingAfterRestart()
+		{
+			Environment.SetEnvironmentVariable("GPS", "47.4,8.61");
+			Run(1800, "\ntap saveResultAction:\ntap resultReportOKButtonAction:\nwait 1");
+			var id = ResultItemHandler.Instance.recordingId;
+			Assert.Equal(1, Globals.Instance._handler._db.conn.ExecuteScalar<int>("SELECT count(*) FROM SpottingRow WHERE recordingFile LIKE ?", "%" + id + ".wav"));
+			var near = Web.GetSpottingGroup(47.4002, 8.61, 70).Content.ReadAsStringAsync().Result;
+			Assert.EndsWith("{\"species\":\"Blaumeise\"}]", near);
+			SpottingsHandler.Instance.spottings.items.Clear();
+			var s = StartTests.Run("segue ShowSpottingsSegue\nrow SpottingsTableView 0\ntap btnPlayOwnSoundAction:");
+			Assert.Contains("[0] \"Blaumeise\" 47.4,8.61", s[1]);
+			Assert.Contains("speaker: playing " + id + ".wav", s[3]);
 		}
 
 		[Fact]

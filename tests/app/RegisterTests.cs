@@ -46,35 +46,42 @@ namespace tests
 		{
 			var s = StartTests.Run("segue ShowRegisterSegue\ntap okButtonAction:\nalert 0\ntap btnGender\npick 1\ntap btnOKAction:\n" +
 				"type textFieldUsername Hans\ntype textFieldAge 30\ntype textFieldEmail hans@\ntype textFieldEmail hans@example.org\ntap okButtonAction:");
+			Assert.Contains("labelVersion: label \"App-Version: 2.1\"", s[1]);
 			Assert.Contains("alert \"Nicht alle Felder ausgefüllt!\"", s[2]);
 			Assert.Contains("btnGender: button \"female\"", s[6]);
 			Assert.Contains("Ihre Email stimmt", s[9]);
 			Assert.Contains("== IntroSceneViewController", s[11]);
 			typeof(ValleRaAppSettings).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-			s = StartTests.Run("segue ShowRegisterSegue");
+			s = StartTests.Run("segue ShowRegisterSegue\ntype textFieldUsername Fritz\ntap btnGender\npick 0\ntap btnOKAction:");
 			Assert.Contains("textFieldEmail: field \"hans@example.org\"", s[1]);
 			Assert.Contains("textFieldUsername: field \"Hans\"", s[1]);
 			Assert.Contains("labelUserKey: label \"UserKey: " + ValleRaAppSettings.Instance.Customer.userKey + "\"", s[1]);
+			Assert.Contains("textFieldUsername: field \"Fritz\"", s[5]);
 		}
 
 		[Fact]
 		public void ReportListsGroupAndIsSent()
 		{
-			var s = RunOn("ReportViewController", "tap selectBird2ButtonAction:\ntap sendReportButtonAction:\nwait 2");
+			var s = RunOn("ReportViewController", "tap selectBird2ButtonAction:\ntap sendReportButtonAction:\nwait 2\nsegue ShareSegue");
 			Assert.Contains("labelBird4: label \"Buchfink\"", s[1]);
 			Assert.Contains("labelSelectedBird: button \"Kohlmeise\"", s[2]);
 			Assert.Contains("analytics: event social/CorrectResult/True", s[4]);
+			Assert.Contains("! no segue ShareSegue here", s[5]);
 			var j = JObject.Parse(WebServiceStandIn.Received.Last(r => r.Url.Contains("task=sendreport")).Body);
 			Assert.Equal(("Kohlmeise", "Kohlmeise", true), ((string)j["species"], (string)j["selectedSpecies"], (bool)j["correct"]));
 		}
 
 		[Fact]
-		public void PickedBirdComesBackToReport()
+		public void PickedBirdComesBackToReportAndIsSent()
 		{
-			var s = RunOn("ReportViewController", "segue SelectBirdSegue\npick 3\ntap btnOKAction:");
+			var s = RunOn("ReportViewController", "segue SelectBirdSegue\npick 3\ntap btnOKAction:\ntap selectChoosenBirdButtonAction:\ntap sendReportButtonAction:\nwait 2");
+			Assert.Contains("[2] Kohlmeise *", s[2]);
 			Assert.Contains("[5] Haussperling", s[2]);
 			Assert.Contains("labelSelectedBird: button \"Rotkehlchen\"", s[4]);
 			Assert.Equal("Rotkehlchen", ValleRaAppSettings.Instance.Customer.repairBirdName);
+			Assert.Contains("labelSelectedBird: button \"Rotkehlchen\"", s[5]);
+			var j = JObject.Parse(WebServiceStandIn.Received.Last(r => r.Url.Contains("task=sendreport")).Body);
+			Assert.Equal(("Rotkehlchen", false), ((string)j["selectedSpecies"], (bool)j["correct"]));
 		}
 
 		[Fact]

@@ -15,9 +15,10 @@ namespace tests
 			Globals.Instance._handler.CreateSpottingDB();
 		}
 
+		// A spotting recorded at 46.<birdId>,7.5, stored as a saved result stores it.
 		static void Save(string title, string birdId)
 		{
-			var s = new Spotting(title, "Notiz " + title, birdId, "rec");
+			var s = new Spotting(title, "Notiz " + title, birdId, "rec") { latitude = double.Parse("46." + birdId), longitude = 7.5 };
 			s.result = new Result(0);
 			SpottingsHandler.Instance.SaveSpotting(s);
 		}
@@ -29,18 +30,23 @@ namespace tests
 			var s = StartTests.Run(Open + "\ntap btnMapViewAction:");
 			Assert.Contains("labelTitle: label \"Garten\"", s[2]);
 			Assert.Contains("imageBird: image Images/Blaumeise.png", s[2]);
-			Assert.Contains("\"Garten\" 0,0", s[2]);
+			Assert.Contains("\"Garten\" 46.2,7.5", s[2]);
 			Assert.Contains("\"Deine Position\" 47.37,8.54", s[2]);
 			Assert.Matches("SpottingsTableView: table [^\\n]*hidden", s[3]);
 		}
 
 		[Fact]
-		public void PinCalloutOpensTheSpotting()
+		public void PinCalloutOpensTheSpottingAndOwnPinHasNone()
 		{
+			Globals.Instance._handler._db.conn.DeleteAll<SpottingRow>();
+			SpottingsHandler.Instance.spottings.items.Clear();
 			Save("Wald", "5");
-			var s = StartTests.Run(Open + "\npin 0\ncallout");
-			Assert.Contains("\"Wald\" 0,0 *", s[3]);
-			Assert.Contains("== MySpottingViewController", s[4]);
+			var s = StartTests.Run(Open + "\npin 1\ncallout\npin 0\ncallout");
+			Assert.Contains("\"Deine Position\" 47.37,8.54 *", s[3]);
+			Assert.Contains("map: no callout button", s[4]);
+			Assert.DoesNotContain("\n! ", s[3] + s[4]);
+			Assert.Contains("\"Wald\" 46.5,7.5 *", s[5]);
+			Assert.Contains("== MySpottingViewController", s[6]);
 		}
 
 		[Fact]
@@ -69,7 +75,7 @@ namespace tests
 			Save("Ufer", "6");
 			var s = StartTests.Run(Open + "\nsegue MapSpottingSegue");
 			Assert.Contains("== SpottingsMapViewController", s[3]);
-			Assert.Contains("\"Ufer\" 0,0", s[3]);
+			Assert.Contains("\"Ufer\" 46.6,7.5", s[3]);
 		}
 	}
 }

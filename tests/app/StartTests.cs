@@ -61,11 +61,13 @@ namespace tests
 		[Fact]
 		public void TutorialPagesPageThroughAndClose()
 		{
-			var s = Run("segue ShowTutorialSegue\nswipe left\nswipe left\nswipe left\ntap btnCloseAction:");
+			var s = Run("segue ShowTutorialSegue\nswipe left\nswipe left\nswipe left\ntap btnCloseAction:\nsegue ShowTutorialSegue\nswipe left\nswipe left\ntap btnStartAction:");
 			string[] pages = { "First", "Second", "Third", "Third" };
 			for (int i = 0; i < pages.Length; i++)
 				Assert.Contains("-- " + pages[i] + "ViewController", s[i + 1]);
 			Assert.Contains("== IntroSceneViewController", s[5]);
+			Assert.Contains("-- ThirdViewController", s[8]);
+			Assert.Contains("== IntroSceneViewController", s[9]);
 		}
 	}
 }
