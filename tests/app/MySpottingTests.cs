@@ -53,7 +53,7 @@ namespace tests
 		{
 			var spotting = Save("2", "Amsel");
 			int rows = Globals.Instance._handler._db.conn.ExecuteScalar<int>("SELECT (SELECT count(*) FROM SpottingRow) + (SELECT count(*) FROM Spotting)");
-			var s = StartTests.Run(Open + "\ntype textDescription Ein Reiher\ntap btnEditDoneAction:\ntap btnChooseBirdAction:\npick 4\ntap btnOKAction:\ntap btnSaveAction:");
+			var s = StartTests.Run(Open + "\ntype textDescription Ein Reiher\ntap btnEditDoneAction:\ntap btnChooseBirdAction:\npick 4\ntap btnOKAction:\ntap btnSaveAction:\nwait 1");
 			Assert.Contains("btnEditDone: button\n", s[4]);
 			Assert.Contains("btnEditDone: button hidden", s[5]);
 			Assert.Contains("[1] Blaumeise *", s[6]);

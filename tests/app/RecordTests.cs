@@ -87,7 +87,7 @@ namespace tests
 		public void SavedResultIsOneSpottingAfterRestart()
 		{
 			Environment.SetEnvironmentVariable("GPS", "47.4,8.61");
-			Run(1800, "\ntap saveResultAction:\ntap resultReportOKButtonAction:\nwait 1");
+			Run(1800, "\ntap saveResultAction:\ntap resultReportOKButtonAction:\nwait 2");
 			var id = ResultItemHandler.Instance.recordingId;
 			Assert.Equal(1, Globals.Instance._handler._db.conn.ExecuteScalar<int>("SELECT count(*) FROM SpottingRow WHERE recordingFile LIKE ?", "%" + id + ".wav"));
 			var near = Web.GetSpottingGroup(47.4002, 8.61, 70).Content.ReadAsStringAsync().Result;
