@@ -139,11 +139,7 @@ namespace welleDex
 				View.RemoveGestureRecognizer (swipeRightGestureRecognizer);
 				swipeRightGestureRecognizer = null;
 			}
-			// Leaves the way the page was opened: popped when pushed, dismissed when presented.
-			if (NavigationController != null)
-				NavigationController.PopViewController (true);
-			else
-				DismissViewController (true, null);
+			this.Leave ();
 		}
 
 		/// <summary>

@@ -156,11 +156,7 @@ namespace welleDex
 					player.Stop();
 				}
 			}
-			// Leaves the way the screen was opened: popped when pushed, dismissed when presented.
-			if (NavigationController != null)
-				NavigationController.PopViewController (true);
-			else
-				DismissViewController (true, null);
+			this.Leave ();
 		}
 
 		//Clicking on one of result rows

@@ -30,5 +30,16 @@ namespace welleDex
 			navigationController.DismissViewController (true, null);
 			navigationController.PopToRootViewController (true);
 		}
+
+		/// <summary>
+		/// Leaves this screen the way it was opened: popped when pushed, dismissed when presented.
+		/// </summary>
+		public static void Leave (this UIViewController controller)
+		{
+			if (controller.NavigationController != null)
+				controller.NavigationController.PopViewController (true);
+			else
+				controller.DismissViewController (true, null);
+		}
 	}
 }

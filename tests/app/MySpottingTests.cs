@@ -52,14 +52,15 @@ namespace tests
 		public void NewDescriptionAndPickedBirdAreStoredAndSynced()
 		{
 			var spotting = Save("2", "Amsel");
-			int rows = Globals.Instance._handler._db.conn.ExecuteScalar<int>("SELECT (SELECT count(*) FROM SpottingRow) + (SELECT count(*) FROM Spotting)");
+			Func<int> localRows = () => Globals.Instance._handler._db.conn.ExecuteScalar<int>("SELECT (SELECT count(*) FROM SpottingRow) + (SELECT count(*) FROM Spotting)");
+			int rows = localRows();
 			var s = StartTests.Run(Open + "\ntype textDescription Ein Reiher\ntap btnEditDoneAction:\ntap btnChooseBirdAction:\npick 4\ntap btnOKAction:\ntap btnSaveAction:\nwait 1");
 			Assert.Contains("btnEditDone: button\n", s[4]);
 			Assert.Contains("btnEditDone: button hidden", s[5]);
 			Assert.Contains("[1] Blaumeise *", s[6]);
 			Assert.Contains("labelBirdName: label \"Buchfink\"", s[8]);
 			Assert.Equal(("Ein Reiher", "5"), (Stored(spotting).description, Stored(spotting).birdId));
-			Assert.Equal(rows, Globals.Instance._handler._db.conn.ExecuteScalar<int>("SELECT (SELECT count(*) FROM SpottingRow) + (SELECT count(*) FROM Spotting)"));
+			Assert.Equal(rows, localRows());
 			JObject post = null;
 			Assert.True(SpinWait.SpinUntil(() => (post = WebServiceStandIn.Received.Where(r => r.Method == "POST" && r.Url.EndsWith("/api/v11/spotting"))
 				.Select(r => JObject.Parse(r.Body)).LastOrDefault(j => (string)j["spottingId"] == spotting.spottingId)) != null, 5000));
