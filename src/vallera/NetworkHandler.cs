@@ -35,6 +35,7 @@ namespace vallera
             Stream dataStream = temp.GetResponseStream();
             StreamReader reader = new StreamReader(dataStream);
             string ret = reader.ReadToEnd();
+            temp.Dispose();
 
             return ret;
         }
@@ -46,9 +47,8 @@ namespace vallera
             req.ContentType = "application/json";
             req.Method = "POST";
 
-            // ASCII encoding turns each non-ASCII character into '?', so the byte count equals
-            // json.Length.
-            var encoding = new ASCIIEncoding();
+            // UTF-8 keeps non-ASCII characters such as umlauts; one may take several bytes.
+            var encoding = new UTF8Encoding();
 
             string json = request;
             byte[] bytes = encoding.GetBytes(json);
@@ -59,9 +59,7 @@ namespace vallera
           
 
 
-            // Writes json.Length bytes; this equals the byte count only because ASCII uses one
-            // byte per character.
-            newStream.Write(bytes, 0, json.Length);
+            newStream.Write(bytes, 0, bytes.Length);
             newStream.Flush();
             newStream.Dispose();
 
@@ -73,6 +71,7 @@ namespace vallera
 
             StreamReader reader = new StreamReader(dataStream);
             string ret = reader.ReadToEnd();
+            temp.Dispose();
 
             return ret;//async has to have return
         }

@@ -27,11 +27,12 @@ namespace vallera
 		/// task completes.
 		/// </summary>
 		private async Task<string> FetchUrl(string url) {
-			var http = new HttpClient ();
+			using var http = new HttpClient ();
 			TimeSpan timeSpan = TimeSpan.FromSeconds(LAST_CONNECTION_RETRY_TIMEOUT);
+			http.Timeout = timeSpan;
 			var response = await http.GetStreamAsync (url).ConfigureAwait(true);
 			var stream = response;
-			var reader = new System.IO.StreamReader (stream);
+			using var reader = new System.IO.StreamReader (stream);
 
 			return await reader.ReadToEndAsync ();
 		}

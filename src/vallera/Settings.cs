@@ -95,6 +95,7 @@ namespace vallera
         {
             TextReader tr = new StreamReader(settingsFile);
             items = JsonConvert.DeserializeObject<List<Property>>(tr.ReadToEnd());
+            tr.Dispose();
         }
     }
 }

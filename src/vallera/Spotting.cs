@@ -69,6 +69,9 @@ namespace vallera
 			get {
 				return title;
 			} 
+			set {
+				title = value;
+			}
 		}
 	}
 }

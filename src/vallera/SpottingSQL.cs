@@ -35,7 +35,7 @@ namespace vallera {
 		public string description { get; set; }
 		[MaxLength(50)]
 		public string title { get; set; }
-		public DateTime registered { set { _registered = value; } }
+		public DateTime registered { get { return _registered; } set { _registered = value; } }
 		[MaxLength(25)]
 		public string latitude { get; set; }
 		[MaxLength(25)]

@@ -119,12 +119,13 @@ namespace vallera
 
 		public async void UpdateSpotting(Spotting spotting, string title, string description, string birdId)
 		{
-			// A null description becomes "" and a null birdId becomes "0" on the object. The
-			// database and model receive the arguments as passed.
+			// A null description becomes "" and a null birdId becomes "0" on the object and in the
+			// database. The model receives the arguments as passed.
+			spotting.Title = title;
 			spotting.description = description == null ? "" : description;
 			spotting.birdId = birdId == null ? "0" : birdId; 
 
-			Globals.Instance._handler._db.UpdateSpotting (spotting.spottingId, title, description, birdId,
+			Globals.Instance._handler._db.UpdateSpotting (spotting.spottingId, title, spotting.description, spotting.birdId,
 				spotting.collected, spotting.result.speciesInView, spotting.result.speciesInArea);
 
 			SpottingModel spottingModel = new SpottingModel(spotting, title, description, birdId);

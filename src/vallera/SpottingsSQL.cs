@@ -5,7 +5,7 @@ using Newtonsoft.Json.Linq;
 namespace vallera {
 	public class SpottingsSQL {
 		public SpottingsSQL() {
-
+			items = new List<SpottingSQL> ();
 		}
 
 		public List<SpottingSQL> items { get; set; }

@@ -85,6 +85,7 @@ namespace vallera
 			reader.Dispose ();
 			var reader2 = new System.IO.StreamReader (await Globals.Instance._handler.FetchUrl(fetchString2));
 			var returnStr2 = reader2.ReadToEnd ();
+			reader2.Dispose ();
 
 			return true;
 		}
@@ -147,7 +148,7 @@ namespace vallera
 		public async Task<Boolean> SaveSettingsDB() {
 			await UserProfileUpdateAsync (Globals.Instance.getCollectResultURL, "getresulturl");
 			await UserProfileUpdateAsync (Globals.Instance.getSaveSpottingResultURL, "savespottingsurl");
-			await UserProfileUpdateAsync (Globals.Instance.getSaveRecordingURL, "savespottingsurl");
+			await UserProfileUpdateAsync (Globals.Instance.getSaveRecordingURL, "saverecordingurl");
 			await UserProfileUpdateAsync (Globals.Instance.getURLAppStoreLink, "getAppStoreLink");
 			await UserProfileUpdateAsync (Globals.Instance.getdataServiceURL, "getdataServiceURL");
 

@@ -106,6 +106,8 @@ namespace welleDex
 				if (player != null) {
 					player.FinishedPlaying += (object s, AVStatusEventArgs e) => {
 						btnSingleBirdPlaySound.SetBackgroundImage(UIImage.FromBundle(Settings.IMAGE_PATH + "ico-play-128"), UIControlState.Normal);
+						// As after a stop, the next tap loads the file of the bird then shown.
+						player = null;
 					};
 					player.Play();
 					btnSingleBirdPlaySound.SetBackgroundImage(UIImage.FromBundle(Settings.IMAGE_PATH + "ico-stop-128"), UIControlState.Normal);

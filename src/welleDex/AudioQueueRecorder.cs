@@ -14,7 +14,8 @@ public class AudioQueueRecorder
         const int BitsPerChannel = 16;
         const int Channels = 1;
         /// <summary>
-        /// Maximum time in seconds; the check below reads counter*10 ms against 120,000 ms.
+        /// Maximum time in seconds; the check below reads counter full sends of AudioBufferLength
+        /// samples at SampleRate, in ms, against 120,000 ms.
         /// </summary>
         const int MaxRecordingTime = 120;//2 minutes, after this we stop
 
@@ -91,7 +92,7 @@ public class AudioQueueRecorder
 
                                 // Only the first 160 samples of each buffer are kept; with 16 kHz
                                 // audio that is 10 ms.
-                                for (int i = 0; i < 160; i++)
+                                for (int i = 0; i < Math.Min(160, shortArr.Length); i++)
                                 {
                                         rawData[indexNextRawData] = shortArr[i];
                                         indexNextRawData++;
@@ -103,10 +104,10 @@ public class AudioQueueRecorder
                                 {
                                         counter++;
 
-                                        // counter counts full rawData sends, yet each one is
-                                        // charged as 10 ms. Recording ends when that total reaches
-                                        // the limit, or once a result exists.
-                                        if (counter * (1000 / 100) >= MaxRecordingTime*1000 || rvc.result!=null)
+                                        // counter counts full rawData sends, each one charged with
+                                        // the time its samples hold. Recording ends when that total
+                                        // reaches the limit, or once a result exists.
+                                        if (counter * (AudioBufferLength * 1000 / SampleRate) >= MaxRecordingTime*1000 || rvc.result!=null)
                                 {
                                         rvc.StopRecording();
                                         rvc.CallService(null);
@@ -121,7 +122,7 @@ public class AudioQueueRecorder
                         }
 
                         //re-enqueue, so that the buffer can be reused
-                        if (counter * (1000 / 100) < MaxRecordingTime*1000 && rvc.result==null)
+                        if (counter * (AudioBufferLength * 1000 / SampleRate) < MaxRecordingTime*1000 && rvc.result==null)
                                 inputQueue.EnqueueBuffer(e.Buffer);
                 }
         }

@@ -267,9 +267,7 @@ namespace welleDex
                     {
 						if (bird.Color.ToLower().Contains(filterColors [i].ToLower())) {
 							// This prevents duplicates when a bird matches more than one colour.
-							// The test is by name substring, so a bird whose name is contained in
-							// an already-listed name is also skipped.
-							if (!listColor.Any (y => y.Name.Contains (bird.Name)))
+							if (!listColor.Any (y => y.Name.Equals (bird.Name)))
 								listColor.Add (bird);
                         }
                     }

@@ -330,15 +330,16 @@ namespace welleDex
 		}
 
 		/// <summary>
-		/// Runs on a thread-pool thread, so only the transform change is sent to the main thread.
+		/// Runs on a thread-pool thread, so the angle, which the idle animation also turns, and the
+		/// transform change on the main thread.
 		/// </summary>
 		public void OnAnimationTimerEvent(Object sender, System.Timers.ElapsedEventArgs e)
 		{
 
-			rotationAngle += 1;
-			rotationAngle = rotationAngle % 360;
 			InvokeOnMainThread(delegate
 			{
+				rotationAngle += 1;
+				rotationAngle = rotationAngle % 360;
 				circleImage.Transform = CGAffineTransform.MakeRotation((float)(rotationAngle * Math.PI / 180f));
 			});
 		}
@@ -385,10 +386,9 @@ namespace welleDex
             var timer = new System.Timers.Timer();
 
             timer.Elapsed += (sender,e) => {
-                // This assumes the last recorder got a player in the loop above; if it was still
-                // recording, Player is null here.
-                recorder[recorder.Length - 1].Player.PrepareToPlay();
-                recorder[recorder.Length - 1].Player.Play();
+                // The last recorder has no player when it was still recording in the loop above.
+                recorder[recorder.Length - 1].Player?.PrepareToPlay();
+                recorder[recorder.Length - 1].Player?.Play();
                 timer.Stop();
 
             };

@@ -43,9 +43,9 @@ namespace welleDex
 		private void btnSaveAction(NSObject sender){
 			uploadTimer1.Stop();
 			// Time left in the current 20-second cycle, counting uploadTimerCount in 0.1 s ticks;
-			// at 57 ticks, 20 - 17 * 0.1 = 18.3 s.
-			double recordingTimeLeft = 20.0 - (uploadTimerCount % 20) * 0.1;
-			// Spreads the remaining time over 20 animation steps, so 18.3 s gives a tick every 915
+			// at 57 ticks, 20 - 57 * 0.1 = 14.3 s.
+			double recordingTimeLeft = 20.0 - (uploadTimerCount % 200) * 0.1;
+			// Spreads the remaining time over 20 animation steps, so 14.3 s gives a tick every 715
 			// ms.
 			animationTimer.Interval = recordingTimeLeft * 1000 / 20.0;
 			animationTimer.Start();
@@ -104,11 +104,12 @@ namespace welleDex
 			audioQueueRecorder.Start();
 			Analytics.StartRecording();
 
-			// 20 animation steps per 20-second part; each step turns the wheel and counts uploadTimerCount.
+			// 20 animation steps per 20-second part; each step turns the wheel and counts its time in
+			// uploadTimerCount, in 0.1 s ticks.
 			circleAnimation = true;
 			animationTimer = new System.Timers.Timer(1000);
 			animationTimer.Elapsed += (s, e) => {
-				uploadTimerCount++;
+				uploadTimerCount += (int)(animationTimer.Interval / 100);
 				animationCounter++;
 				InvokeOnMainThread(delegate {
 					if (circleAnimation) {

@@ -72,9 +72,9 @@ namespace welleDex
 			};
 			SelectBirdViewController pickerController = (SelectBirdViewController)SelectBirdViewController.Create (model);
 			this.PresentViewController(pickerController, true, null);
-			// This is set after presentation. It preselects whichever value differs from the
-			// stored gender, and "male" is preselected when no gender is stored.
-			if (ValleRaAppSettings.Instance.Customer.gender == "male")
+			// This is set after presentation. It preselects the stored gender, and "male" when
+			// none is stored.
+			if (ValleRaAppSettings.Instance.Customer.gender == "female")
 				model.SelectedValue = "female";
 			else
 				model.SelectedValue = "male";

@@ -254,13 +254,15 @@ namespace welleDex
 			// The result is set before the background work starts, so the share handler already
 			// sees it.
 			SocialShareHandler.result = result;
+			// The button is read here, on the main thread, and the sharing waits for the upload.
+			string selectedBird = labelSelectedBird.Title (UIControlState.Normal);
 			Task.Factory.StartNew(async () =>
 				{
 					Console.WriteLine("CALLED IN BACKGROUND");
 					var b = await vallera.Web.SendReportToServer(ValleRaAppSettings.Instance.MyBird.sound,
-						ValleRaAppSettings.Instance.MyBird.species, labelSelectedBird.Title (UIControlState.Normal),
+						ValleRaAppSettings.Instance.MyBird.species, selectedBird,
 						result, playedMore);
-				}).ContinueWith(task =>
+				}).Unwrap().ContinueWith(task =>
 				{
 					// The share step touches UIKit, so it is dispatched back to the main thread.
 					InvokeOnMainThread(() =>

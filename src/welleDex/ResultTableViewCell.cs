@@ -80,8 +80,9 @@ namespace welleDex
 					}
 				}
 			}
-			// The first tap loads this cell's audio into the shared player.
-			if (resultViewController.player == null) {
+			// The first tap, and a tap after another button's clip, loads this cell's audio into the
+			// shared player.
+			if (resultViewController.player == null || resultViewController.currentPlayingButton != btnPlaySound) {
 				resultViewController.player = AVAudioPlayer.FromUrl (NSUrl.FromFilename(audioPath));
 				if (resultViewController.player != null) {
 					resultViewController.player.FinishedPlaying += (object s, AVStatusEventArgs e) => {

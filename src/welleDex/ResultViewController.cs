@@ -81,8 +81,8 @@ namespace welleDex
 							}
 						}
 					}
-					// Runs even when the null check above failed, so player must be non-null here.
-					if (!player.Playing) {
+					// FromUrl gives no player for a file it cannot open.
+					if (player != null && !player.Playing) {
 						player.FinishedPlaying += (object s, AVStatusEventArgs es) => {
 							bestResultPlayButton.SetBackgroundImage (UIImage.FromBundle (Settings.IMAGE_PATH + "ico-play"), UIControlState.Normal);
 						};
@@ -118,7 +118,10 @@ namespace welleDex
 		public override void ViewDidAppear (bool animated)
 		{
 			base.ViewDidAppear (animated);
-			// A new player is made each time the view appears, from the result's own audio path.
+			// A new player is made each time the view appears, from the result's own audio path; the old
+			// one is released.
+			if (player != null)
+				player.Dispose ();
 			player = AVAudioPlayer.FromUrl(NSUrl.FromFilename(result.PathToAudio));
 			tipTimer.Enabled = true;
 
@@ -198,7 +201,12 @@ namespace welleDex
 					}
 				}
 			}
-			// Also reached when player is null; this needs ViewDidAppear to have made one.
+			// After a cell's clip the shared player gets the recording again; FromUrl gives no player for a
+			// file it cannot open.
+			if (currentPlayingButton != null && currentPlayingButton != bestResultPlayButton && currentPlayingButton != playRecordingButton)
+				player = AVAudioPlayer.FromUrl (NSUrl.FromFilename (result.PathToAudio));
+			if (player == null)
+				return;
 			if (!player.Playing) {
 				// A new FinishedPlaying handler is added on each start, so handlers build up on
 				// the shared player.
@@ -235,6 +243,10 @@ namespace welleDex
 					}
 				}
 			}
+			if (currentPlayingButton != null && currentPlayingButton != bestResultPlayButton && currentPlayingButton != playRecordingButton)
+				player = AVAudioPlayer.FromUrl (NSUrl.FromFilename (result.PathToAudio));
+			if (player == null)
+				return;
 			if (!player.Playing) {
 				player.FinishedPlaying += (object s, AVStatusEventArgs es) => {
 					playRecordingButton.SetBackgroundImage(UIImage.FromBundle(Settings.IMAGE_PATH + "ico-play"), UIControlState.Normal);

@@ -311,18 +311,17 @@ namespace welleDex
 
 				if (message.IsSuccessStatusCode == true) 
 				{
+				// gets spotting from coordinates (lat, long), every spots 70m radius, off the main thread
+
+					HttpResponseMessage msg = Web.GetSpottingGroup(locManager.CurrentLocation.Coordinate.Latitude,
+						locManager.CurrentLocation.Coordinate.Longitude, 70);
 					BeginInvokeOnMainThread (delegate() {
-
-				        // gets spotting from coordinates (lat, long), every spots 70m radius
-
-						HttpResponseMessage msg = Web.GetSpottingGroup(locManager.CurrentLocation.Coordinate.Latitude,
-							locManager.CurrentLocation.Coordinate.Longitude, 70);
 						if (msg.IsSuccessStatusCode)
 						{
 							DEFAULTS.SetInt(0, "counter2");
+							// The body was read with the answer, so this does not block.
 							var jsonString = msg.Content.ReadAsStringAsync ();
 							if (!jsonString.IsCompleted) {
-								// This blocks the main thread until the body has been read.
 								jsonString.Wait ();
 							}
 							SetResult (jsonString.Result);
@@ -336,7 +335,7 @@ namespace welleDex
 				{
 					DEFAULTS.SetInt(1, "counter2");
 				}
-			});
+			}).ContinueWith(task => DEFAULTS.SetInt(1, "counter2"), TaskContinuationOptions.OnlyOnFaulted);
 		}
 		
 		private void SetResult(string json)

@@ -19,6 +19,16 @@ namespace tests
 
 		static string Row(string screen, string name) => screen.Split('\n').Single(l => l.Contains("\"" + name + "\""));
 
+		// Runs the app with the commands, doing first on the main loop once it has started.
+		static string[] Run(string commands, Action first)
+		{
+			var (i, o, w) = (Console.In, Console.Out, new StringWriter());
+			Console.SetIn(new Hook(commands + "\nquit\n", first));
+			Console.SetOut(w);
+			try { UIApplication.Main(new string[0]); } finally { Console.SetIn(i); Console.SetOut(o); }
+			return w.ToString().Split("\n> ");
+		}
+
 		[Fact]
 		public void IndexListsBirdsAndFiltersByColour()
 		{
@@ -29,6 +39,20 @@ namespace tests
 			Assert.Contains("\"Kohlmeise\"", s[2]);
 			Assert.Contains("btn_f_select_yellow.png", s[2]);
 			Assert.Contains("AllBirdsTableView: table 6 rows", s[3]);
+		}
+
+		// A bird whose name is part of another listed bird's name is a bird of its own.
+		[Fact]
+		public void ColourFilterKeepsBirdWhoseNameIsInAnother()
+		{
+			var s = Run("show\ntap ButtonColor3Action:", () => {
+				UIApplication.SharedApplication.KeyWindow.RootViewController.PresentViewController(UIStoryboard.FromName("Main", null).InstantiateViewController("BirdsViewController"), true, null);
+				var blau = Newtonsoft.Json.Linq.JArray.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "birds.json")))[1];
+				(blau["id"], blau["name"]) = ("7", "Blau");
+				vallera.BirdHandler.Instance.data.AllBirds.Add(blau.ToObject<vallera.Bird>());
+			});
+			Assert.Contains("AllBirdsTableView: table 3 rows", s[2]);
+			Assert.Contains("\"Blau\"", s[2]);
 		}
 
 		[Fact]
@@ -54,21 +78,18 @@ namespace tests
 		[Fact]
 		public void SingleBirdPageShowsSwipesWithWrappingAndPlays()
 		{
-			var (i, o, w) = (Console.In, Console.Out, new StringWriter());
-			Console.SetIn(new Hook("show\nswipe left\nswipe right\nswipe right\ntap btnSingleBirdPlaySoundAction:\nquit\n", () => {
+			var s = Run("show\nswipe left\nswipe right\nswipe right\ntap btnSingleBirdPlaySoundAction:\nwait 1\nswipe right\ntap btnSingleBirdPlaySoundAction:", () => {
 				var vc = (welleDex.ArchiveSingleBirdViewController)UIStoryboard.FromName("Main", null).InstantiateViewController("ArchiveSingleBirdViewController");
 				vc.SetBird(vallera.Bird.GetByName("Amsel"));
 				UIApplication.SharedApplication.KeyWindow.RootViewController.PresentViewController(vc, true, null);
-			}));
-			Console.SetOut(w);
-			try { UIApplication.Main(new string[0]); } finally { Console.SetIn(i); Console.SetOut(o); }
-			var s = w.ToString().Split("\n> ");
+			});
 			Assert.Contains("labelHeader: label \"Amsel\"", s[1]);
 			Assert.Contains("Turdus merula", s[1]);
 			Assert.Contains("labelHeader: label \"Haussperling\"", s[2]);
 			Assert.Contains("labelHeader: label \"Amsel\"", s[3]);
 			Assert.Contains("labelHeader: label \"Blaumeise\"", s[4]);
 			Assert.Contains("playing Blaumeise.wav", s[5]);
+			Assert.Contains("playing Kohlmeise.wav", s[8]);
 		}
 	}
 }

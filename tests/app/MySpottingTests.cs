@@ -54,17 +54,28 @@ namespace tests
 			var spotting = Save("2", "Amsel");
 			Func<int> localRows = () => Globals.Instance._handler._db.conn.ExecuteScalar<int>("SELECT (SELECT count(*) FROM SpottingRow) + (SELECT count(*) FROM Spotting)");
 			int rows = localRows();
-			var s = StartTests.Run(Open + "\ntype textDescription Ein Reiher\ntap btnEditDoneAction:\ntap btnChooseBirdAction:\npick 4\ntap btnOKAction:\ntap btnSaveAction:\nwait 1");
+			var s = StartTests.Run(Open + "\ntype textDescription Ein Grünspecht\ntap btnEditDoneAction:\ntap btnChooseBirdAction:\npick 4\ntap btnOKAction:\ntap btnSaveAction:\nwait 1");
 			Assert.Contains("btnEditDone: button\n", s[4]);
 			Assert.Contains("btnEditDone: button hidden", s[5]);
 			Assert.Contains("[1] Blaumeise *", s[6]);
 			Assert.Contains("labelBirdName: label \"Buchfink\"", s[8]);
-			Assert.Equal(("Ein Reiher", "5"), (Stored(spotting).description, Stored(spotting).birdId));
+			Assert.Equal(("Ein Grünspecht", "5"), (Stored(spotting).description, Stored(spotting).birdId));
 			Assert.Equal(rows, localRows());
 			JObject post = null;
 			Assert.True(SpinWait.SpinUntil(() => (post = WebServiceStandIn.Received.Where(r => r.Method == "POST" && r.Url.EndsWith("/api/v11/spotting"))
 				.Select(r => JObject.Parse(r.Body)).LastOrDefault(j => (string)j["spottingId"] == spotting.spottingId)) != null, 5000));
-			Assert.Equal((spotting.recordingFile, "Ein Reiher", "5"), ((string)post["recordingFile"], (string)post["description"], (string)post["birdId"]));
+			Assert.Equal((spotting.recordingFile, "Ein Grünspecht", "5"), ((string)post["recordingFile"], (string)post["description"], (string)post["birdId"]));
+		}
+
+		// A bird the list does not know is stored as "0", an id the next start can load; a new title is kept too.
+		[Fact]
+		public void UnknownBirdIsStoredAsNoneAndNewTitleIsKept()
+		{
+			var spotting = Save("9", "Amsel");
+			StartTests.Run(Open + "\ntap btnSaveAction:\nwait 1");
+			Assert.Equal("0", Stored(spotting).birdId);
+			SpottingsHandler.Instance.UpdateSpotting(spotting, "Wald", "", "3");
+			Assert.Equal("Wald", spotting.Title);
 		}
 
 		[Fact]

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using Newtonsoft.Json.Linq;
 using StandIn;
 using vallera;
@@ -68,17 +69,33 @@ namespace tests
 			Assert.Contains("event result/no-bird-found/", s[8]);
 		}
 
+		// A save 2.5 s into a 20 s part (two 1 s steps counted) sends it and ends the next part after the 18 s left.
 		[Fact]
-		public void ResultPlaysRecordingSavesAndOpensBirdAndBothGoBack()
+		public void SaveEndsTheNextPartAfterTheTimeLeft()
 		{
-			var s = Run(1800, "\nwait 1\ntap saveResultAction:\nrow resultTableView 0\ntap btnSingleBirdBackAction:\ntap backButtonAction:");
+			Environment.SetEnvironmentVariable("MIC_WAV", Wav(0));
+			StartTests.Run("tap btnStartBirdSpottings:\ntap recordButtonAction:\nwait 2.5\ntap btnSaveAction:\ntap recordButtonAction:");
+			var vc = UIKit.UIApplication.SharedApplication.KeyWindow.RootViewController;
+			while (vc.PresentedViewController != null)
+				vc = vc.PresentedViewController;
+			var record = ((UIKit.UINavigationController)vc).TopViewController;
+			var timer = (System.Timers.Timer)typeof(welleDex.RecordViewController).GetField("uploadTimer1", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(record);
+			Assert.Equal(18000, timer.Interval);
+		}
+
+		[Fact]
+		public void ResultPlaysRecordingAndRowClipSavesAndOpensBirdAndBothGoBack()
+		{
+			var s = Run(1800, "\nwait 1\ntap btnPlaySoundAction: 0\ntap playRecordingButtonAction:\ntap saveResultAction:\nrow resultTableView 0\ntap btnSingleBirdBackAction:\ntap backButtonAction:");
 			Assert.Contains("speaker: playing current", s[5] + s[6]);
-			Assert.Contains("saveResultButton: button hidden", s[7]);
+			Assert.Contains("speaker: playing Blaumeise.wav", s[7]);
+			Assert.Contains("speaker: playing current", s[8]);
+			Assert.Contains("saveResultButton: button hidden", s[9]);
 			Assert.Equal(1, Saved());
-			Assert.Contains("== ArchiveSingleBirdViewController", s[8]);
-			Assert.Contains("labelHeader: label \"Blaumeise\"", s[8]);
-			Assert.Contains("== ResultViewController", s[9]);
-			Assert.Contains("== RecordViewController", s[10]);
+			Assert.Contains("== ArchiveSingleBirdViewController", s[10]);
+			Assert.Contains("labelHeader: label \"Blaumeise\"", s[10]);
+			Assert.Contains("== ResultViewController", s[11]);
+			Assert.Contains("== RecordViewController", s[12]);
 		}
 
 		// Save and OK keep the result as one spotting: listed after a new start at the GPS fix, with its own

@@ -35,13 +35,30 @@ namespace tests
 		// Pays through the billing stand-in, has the spotting service keep a spotting at lat and records there.
 		static string[] RecordPaidAt(string lat, string spotted, string more)
 		{
-			SKPaymentQueue.StandInPaid = true;
-			try { StartTests.Run("segue ShowSpottingsSegue\nsegue ShowBuySegue\ntap buyButtonAction:"); }
-			finally { SKPaymentQueue.StandInPaid = false; }
+			Pay();
 			Environment.SetEnvironmentVariable("GPS", lat + ",9.7");
 			new HttpClient().PostAsync(Constants.Variables.BASEURL + "/spotting",
 				new StringContent("{\"latitude\":" + lat + ",\"longitude\":9.7,\"species\":\"" + spotted + "\"}")).Wait();
 			return StartTests.Run(Record + more);
+		}
+
+		static void Pay()
+		{
+			SKPaymentQueue.StandInPaid = true;
+			try { StartTests.Run("segue ShowSpottingsSegue\nsegue ShowBuySegue\ntap buyButtonAction:"); }
+			finally { SKPaymentQueue.StandInPaid = false; }
+		}
+
+		// With no position the server check fails, and says so.
+		[Fact]
+		public void PaidRecordingWithoutPositionMarksTheCheckFailed()
+		{
+			Pay();
+			Environment.SetEnvironmentVariable("GPS", null);
+			typeof(welleDex.LocationManager).GetProperty("CurrentLocation").SetValue(welleDex.LocationManager.Instance, null);
+			welleDex.DEFAULTS.SetInt(0, "counter2");
+			StartTests.Run(Record + "\nwait 1");
+			Assert.Equal(1, welleDex.DEFAULTS.GetInt("counter2"));
 		}
 
 		[Fact]

@@ -41,12 +41,13 @@ namespace tests
 			Globals.Instance._handler._db.conn.DeleteAll<SpottingRow>();
 			SpottingsHandler.Instance.spottings.items.Clear();
 			Save("Wald", "5");
-			var s = StartTests.Run(Open + "\npin 1\ncallout\npin 0\ncallout");
+			var s = StartTests.Run(Open + "\npin 1\ncallout\npin 0\npin 0\ncallout");
 			Assert.Contains("\"Deine Position\" 47.37,8.54 *", s[3]);
 			Assert.Contains("map: no callout button", s[4]);
 			Assert.DoesNotContain("\n! ", s[3] + s[4]);
-			Assert.Contains("\"Wald\" 46.5,7.5 *", s[5]);
-			Assert.Contains("== MySpottingViewController", s[6]);
+			Assert.Contains("\"Wald\" 46.5,7.5 *", s[6]);
+			Assert.DoesNotContain("\n! ", s[5] + s[6]);
+			Assert.Contains("== MySpottingViewController", s[7]);
 		}
 
 		[Fact]
