@@ -201,11 +201,7 @@ namespace welleDex
 					}
 				}
 			}
-			// After a cell's clip the shared player gets the recording again; FromUrl gives no player for a
-			// file it cannot open.
-			if (currentPlayingButton != null && currentPlayingButton != bestResultPlayButton && currentPlayingButton != playRecordingButton)
-				player = AVAudioPlayer.FromUrl (NSUrl.FromFilename (result.PathToAudio));
-			if (player == null)
+			if (!HasRecordingPlayer ())
 				return;
 			if (!player.Playing) {
 				// A new FinishedPlaying handler is added on each start, so handlers build up on
@@ -232,6 +228,16 @@ namespace welleDex
 			player.Play ();
 		}
 
+		/// <summary>
+		/// After a cell's clip the shared player gets the recording again. False when there is no player,
+		/// as FromUrl gives none for a file it cannot open.
+		/// </summary>
+		bool HasRecordingPlayer (){
+			if (currentPlayingButton != null && currentPlayingButton != bestResultPlayButton && currentPlayingButton != playRecordingButton)
+				player = AVAudioPlayer.FromUrl (NSUrl.FromFilename (result.PathToAudio));
+			return player != null;
+		}
+
 		//Own recording play buttonn
 		[Action ("playRecordingButtonAction:")]
 		private void playRecordingButtonAction(NSObject sender){
@@ -243,9 +249,7 @@ namespace welleDex
 					}
 				}
 			}
-			if (currentPlayingButton != null && currentPlayingButton != bestResultPlayButton && currentPlayingButton != playRecordingButton)
-				player = AVAudioPlayer.FromUrl (NSUrl.FromFilename (result.PathToAudio));
-			if (player == null)
+			if (!HasRecordingPlayer ())
 				return;
 			if (!player.Playing) {
 				player.FinishedPlaying += (object s, AVStatusEventArgs es) => {

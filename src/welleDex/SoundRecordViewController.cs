@@ -311,7 +311,7 @@ namespace welleDex
 
 				if (message.IsSuccessStatusCode == true) 
 				{
-				// gets spotting from coordinates (lat, long), every spots 70m radius, off the main thread
+					// gets spotting from coordinates (lat, long), every spots 70m radius, off the main thread
 
 					HttpResponseMessage msg = Web.GetSpottingGroup(locManager.CurrentLocation.Coordinate.Latitude,
 						locManager.CurrentLocation.Coordinate.Longitude, 70);

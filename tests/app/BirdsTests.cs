@@ -9,25 +9,7 @@ namespace tests
 	[Collection("app")]
 	public class BirdsTests
 	{
-		// Opens the single bird page on the main loop, as a result row would, before the first command.
-		class Hook : StringReader
-		{
-			Action a;
-			public Hook(string s, Action a) : base(s) { this.a = a; }
-			public override string ReadLine() { a?.Invoke(); a = null; return base.ReadLine(); }
-		}
-
 		static string Row(string screen, string name) => screen.Split('\n').Single(l => l.Contains("\"" + name + "\""));
-
-		// Runs the app with the commands, doing first on the main loop once it has started.
-		static string[] Run(string commands, Action first)
-		{
-			var (i, o, w) = (Console.In, Console.Out, new StringWriter());
-			Console.SetIn(new Hook(commands + "\nquit\n", first));
-			Console.SetOut(w);
-			try { UIApplication.Main(new string[0]); } finally { Console.SetIn(i); Console.SetOut(o); }
-			return w.ToString().Split("\n> ");
-		}
 
 		[Fact]
 		public void IndexListsBirdsAndFiltersByColour()
@@ -45,7 +27,7 @@ namespace tests
 		[Fact]
 		public void ColourFilterKeepsBirdWhoseNameIsInAnother()
 		{
-			var s = Run("show\ntap ButtonColor3Action:", () => {
+			var s = StartTests.Run("show\ntap ButtonColor3Action:", () => {
 				UIApplication.SharedApplication.KeyWindow.RootViewController.PresentViewController(UIStoryboard.FromName("Main", null).InstantiateViewController("BirdsViewController"), true, null);
 				var blau = Newtonsoft.Json.Linq.JArray.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "birds.json")))[1];
 				(blau["id"], blau["name"]) = ("7", "Blau");
@@ -78,7 +60,8 @@ namespace tests
 		[Fact]
 		public void SingleBirdPageShowsSwipesWithWrappingAndPlays()
 		{
-			var s = Run("show\nswipe left\nswipe right\nswipe right\ntap btnSingleBirdPlaySoundAction:\nwait 1\nswipe right\ntap btnSingleBirdPlaySoundAction:", () => {
+			// Opens the single bird page as a result row would.
+			var s = StartTests.Run("show\nswipe left\nswipe right\nswipe right\ntap btnSingleBirdPlaySoundAction:\nwait 1\nswipe right\ntap btnSingleBirdPlaySoundAction:", () => {
 				var vc = (welleDex.ArchiveSingleBirdViewController)UIStoryboard.FromName("Main", null).InstantiateViewController("ArchiveSingleBirdViewController");
 				vc.SetBird(vallera.Bird.GetByName("Amsel"));
 				UIApplication.SharedApplication.KeyWindow.RootViewController.PresentViewController(vc, true, null);

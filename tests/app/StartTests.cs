@@ -12,12 +12,20 @@ namespace tests
 		{
 		}
 
+		// Does first on the main loop once the app has started, before the first command.
+		class Hook : StringReader
+		{
+			Action a;
+			public Hook(string s, Action a) : base(s) { this.a = a; }
+			public override string ReadLine() { a?.Invoke(); a = null; return base.ReadLine(); }
+		}
+
 		// Starts the app, types the commands and returns what it printed: [0] the start screen, [i] after command i.
-		internal static string[] Run(string commands)
+		internal static string[] Run(string commands, Action first = null)
 		{
 			var (input, output) = (Console.In, Console.Out);
 			var printed = new StringWriter();
-			Console.SetIn(new StringReader(commands + "\nquit\n"));
+			Console.SetIn(new Hook(commands + "\nquit\n", first));
 			Console.SetOut(printed);
 			try { UIKit.UIApplication.Main(new string[0]); }
 			finally { Console.SetIn(input); Console.SetOut(output); }
