@@ -131,7 +131,7 @@ namespace vallera
 		public int GetuserGender(int id) { return GetUser (id).gender; }
 		public int GetuserStartViewRecord(int id) { return GetUser (id).startViewRecord; }
 		public int GetuserRecordLengthSeconds(int id) { return GetUser (id).recordLengthSeconds; }
-		public int GetuserFirstTimeStartted(int id) { return GetUser (id).firstTimeStarted; }
+		public int GetuserFirstTimeStarted(int id) { return GetUser (id).firstTimeStarted; }
 		public int GetuserUserType(int id) { return GetUser (id).userType; }
 		public DateTime GetuserUserTypeDateTime(int id) { return GetUser (id).userTypeDateTime; }
 		public DateTime GetuserTrialStartDateTime(int id) { return GetUser (id).trialStartDateTime; }

@@ -31,10 +31,9 @@ namespace vallera
 			var spottingsList = await _db.GetAllSpottings ();
 
 			foreach (var item in spottingsList) {
-				var result = item.result;
-				var itemsFound = await _db.GetResult (result);
+				var storedResult = await _db.GetResult (item.result);
 
-				_db.DeleteResultItems(itemsFound.Id);
+				_db.DeleteResultItems(storedResult.Id);
 				_db.DeleteResult(item.result);
 				_db.DeleteSpotting(item.spottingId);
 			}

@@ -27,20 +27,20 @@ namespace vallera
             Uri myUri = new Uri(URL);
             WebRequest request;
 
-            WebResponse temp;
+            WebResponse response;
             request = WebRequest.Create(myUri);
             request.ContentType = "application/json";
 
-            temp = await request.GetResponseAsync();
-            Stream dataStream = temp.GetResponseStream();
+            response = await request.GetResponseAsync();
+            Stream dataStream = response.GetResponseStream();
             StreamReader reader = new StreamReader(dataStream);
             string ret = reader.ReadToEnd();
-            temp.Dispose();
+            response.Dispose();
 
             return ret;
         }
 
-        public async Task<string> Post(string request, string URL)
+        public async Task<string> Post(string json, string URL)
         {
             Uri myUri = new Uri(URL);
             WebRequest req = WebRequest.Create(myUri);
@@ -50,7 +50,6 @@ namespace vallera
             // UTF-8 keeps non-ASCII characters such as umlauts; one may take several bytes.
             var encoding = new UTF8Encoding();
 
-            string json = request;
             byte[] bytes = encoding.GetBytes(json);
 
             Stream newStream;
@@ -63,15 +62,15 @@ namespace vallera
             newStream.Flush();
             newStream.Dispose();
 
-            WebResponse temp;
+            WebResponse response;
 
-            temp = await req.GetResponseAsync();
+            response = await req.GetResponseAsync();
 
-            Stream dataStream = temp.GetResponseStream();
+            Stream dataStream = response.GetResponseStream();
 
             StreamReader reader = new StreamReader(dataStream);
             string ret = reader.ReadToEnd();
-            temp.Dispose();
+            response.Dispose();
 
             return ret;//async has to have return
         }

@@ -28,10 +28,8 @@ namespace vallera
 		/// </summary>
 		private async Task<string> FetchUrl(string url) {
 			using var http = new HttpClient ();
-			TimeSpan timeSpan = TimeSpan.FromSeconds(LAST_CONNECTION_RETRY_TIMEOUT);
-			http.Timeout = timeSpan;
-			var response = await http.GetStreamAsync (url).ConfigureAwait(true);
-			var stream = response;
+			http.Timeout = TimeSpan.FromSeconds(LAST_CONNECTION_RETRY_TIMEOUT);
+			var stream = await http.GetStreamAsync (url).ConfigureAwait(true);
 			using var reader = new System.IO.StreamReader (stream);
 
 			return await reader.ReadToEndAsync ();

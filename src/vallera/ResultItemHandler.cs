@@ -25,7 +25,7 @@ namespace vallera
         /// <summary>
         /// The number of results before the tip to play your own recording is shown.
         /// </summary>
-        private int tresholdForShowingPlayOwnRecordingTip = 4;
+        private int thresholdForShowingPlayOwnRecordingTip = 4;
 
         ResultItemHandler(){//to prevent creation
 

@@ -18,13 +18,13 @@ namespace vallera
 		/// Assigns a fresh spottingId, appends ".wav" and stamps registered with the current UTC
 		/// time. Id 0 lets SQLite assign the key on insert.
 		/// </summary>
-		public Spotting(string title, string descripton, string birdId, string recordingFile) {
+		public Spotting(string title, string description, string birdId, string recordingFile) {
 
 			Id = 0;
 			spottingId = SpottingModel.Instance.getNewGUId();
 			this.recordingFile = recordingFile + ".wav";
 			this.birdId = birdId;
-			description = descripton;
+			this.description = description;
 			this.title = title;
 			registered = DateTime.UtcNow;
 			collected = false;

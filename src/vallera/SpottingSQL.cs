@@ -19,8 +19,8 @@ namespace vallera {
 		/// <summary>
 		/// birdName is accepted but not stored.
 		/// </summary>
-		public SpottingSQL(string title, string descripton, string birdName, ResultItem result, string recordingFile) {
-			description = descripton;
+		public SpottingSQL(string title, string description, string birdName, ResultItem result, string recordingFile) {
+			this.description = description;
 			this.title = title;
 			resultItem = result;
 			this.recordingFile = recordingFile;

@@ -34,8 +34,6 @@ namespace vallera
 			var allrows = await Globals.Instance._handler._db.GetAllSpottings ();
 
 			foreach (var item in allrows) {
-				var spottingItem = new Spotting();
-
 				var queryresult = await Globals.Instance._handler._db.GetResult(item.result);
 
 				Result res = new Result (queryresult.spottingId);
@@ -51,7 +49,7 @@ namespace vallera
 				var itemsFound = await Globals.Instance._handler._db.GetResultItems(queryresult.Id);
 				foreach (var resultItem in itemsFound) {
 					res.AddResultItem (new ResultItem (resultItem.birdId, resultItem.lat, resultItem.lon, resultItem.alt, resultItem.accuracy,
-						resultItem.hits, Convert.ToUInt32 (resultItem.hitCounter), resultItem.timeStamp, resultItem.totalDuration, resultItem.hitMap));
+						resultItem.hits, resultItem.hitCounter, resultItem.timeStamp, resultItem.totalDuration, resultItem.hitMap));
 				}
 
 				itemsFound = await Globals.Instance._handler._db.GetNBCSResultItems(item.result);
@@ -59,12 +57,12 @@ namespace vallera
 					res.AddNBCSResultItem (new ResultItemNBC (resultItem.birdId, resultItem.birdconfidence));
 				}
 
-				var spottingitem = await Globals.Instance._handler._db.getSpottingItem (item.Id);
+				var itemRow = await Globals.Instance._handler._db.getSpottingItem (item.Id);
 				// This constructor makes a new spottingId and appends ".wav"; both are overwritten
 				// below with the stored values.
-				spottingItem = new Spotting (spottingitem.title, spottingitem.description, spottingitem.birdId, spottingitem.bestAudioClip);
+				var spottingItem = new Spotting (itemRow.title, itemRow.description, itemRow.birdId, itemRow.bestAudioClip);
 
-				spottingItem.description = spottingitem.description;
+				spottingItem.description = itemRow.description;
 
 				spottingItem.result = res;
 				spottingItem.spottingId = item.spottingId;

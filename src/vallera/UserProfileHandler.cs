@@ -22,7 +22,7 @@ namespace vallera
 		DateTime _trialStartDateTime;
 		public const int CONST_TRIAL_DAYS = 2;
 		public int listenCounter;
-		public int listenTreshold;
+		public int listenThreshold;
 		public const int MALE = 0;
 		public const int FEMALE = 1;
 
@@ -173,8 +173,8 @@ namespace vallera
 				firstTimeStarted = 1;
 
 			// Gender and age are stored as the selected list index.
-			gender = Convert.ToInt32 (Globals.Instance.GenderList.SelectedIndex);
-			age = Convert.ToInt32 (Globals.Instance.AgeList.SelectedIndex);
+			gender = Globals.Instance.GenderList.SelectedIndex;
+			age = Globals.Instance.AgeList.SelectedIndex;
 
 			Globals.Instance._handler._db.Update (
 				username, uniqueAppId, useremail, age, gender,
@@ -198,7 +198,7 @@ namespace vallera
 			gender = Globals.Instance._handler._db.GetuserGender(DatabaseHandler._user_id);
 			startViewRecord = Globals.Instance._handler._db.GetuserStartViewRecord(DatabaseHandler._user_id);
 			recordLengthSeconds = Globals.Instance._handler._db.GetuserRecordLengthSeconds(DatabaseHandler._user_id);
-			firstTimeStarted = Globals.Instance._handler._db.GetuserFirstTimeStartted(DatabaseHandler._user_id);
+			firstTimeStarted = Globals.Instance._handler._db.GetuserFirstTimeStarted(DatabaseHandler._user_id);
 			userType = Globals.Instance._handler._db.GetuserUserType(DatabaseHandler._user_id);
 			userTypeDateTime = Globals.Instance._handler._db.GetuserUserTypeDateTime(DatabaseHandler._user_id);
 			trialStartDateTime = Globals.Instance._handler._db.GetuserTrialStartDateTime(DatabaseHandler._user_id);

@@ -19,10 +19,8 @@ namespace vallera
 		/// </summary>
 		private async Task<string> FetchUrl(string url) {
 			using var http = new HttpClient ();
-			TimeSpan timeSpan = TimeSpan.FromSeconds(30);
-			http.Timeout = timeSpan;
-			var response = await http.GetStreamAsync (url).ConfigureAwait(true);
-			var stream = response;
+			http.Timeout = TimeSpan.FromSeconds(30);
+			var stream = await http.GetStreamAsync (url).ConfigureAwait(true);
 			using var reader = new System.IO.StreamReader (stream);
 
 			return await reader.ReadToEndAsync ();
