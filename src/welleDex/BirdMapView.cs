@@ -11,10 +11,10 @@ namespace welleDex
 		static bool UserInterfaceIdiomIsPhone {
 			get { return UIDevice.CurrentDevice.UserInterfaceIdiom == UIUserInterfaceIdiom.Phone; }
 		}
-		UIView v;
-		CGPoint _pt;
+		UIView parentView;
+		CGPoint slideCenter;
 
-        public BirdMapView (IntPtr h) : base (h)
+        public BirdMapView (IntPtr handle) : base (handle)
         {
         }
 
@@ -35,9 +35,9 @@ namespace welleDex
 		/// </summary>
 		public void Show (UIView view)
 		{
-			_pt = new CGPoint (view.Bounds.Width / 2, view.Bounds.Height - 100);
+			slideCenter = new CGPoint (view.Bounds.Width / 2, view.Bounds.Height - 100);
 			view.AddSubview (this);
-			UIView.Animate (0.3, () => Center = _pt, SlideStopped);
+			UIView.Animate (0.3, () => Center = slideCenter, SlideStopped);
 		}
 
 		public void Dismiss ()
@@ -64,8 +64,8 @@ namespace welleDex
 		[Export("slideAnimationFinished")]
 		private void SlideStopped ()
 		{
-			v = Superview;
-			Center = _pt;
+			parentView = Superview;
+			Center = slideCenter;
 
 			ImageViewBird.Hidden = false;
 			labelBirdTitle.Hidden = false;

@@ -11,15 +11,15 @@ namespace welleDex
 	public class BirdsTableViewSource : UITableViewSource
 	{
 		private List<Bird> items;
-		private BirdsViewController allBirds;
+		private BirdsViewController birdsViewController;
 
 		public BirdsTableViewSource ()
 		{
 		}
 
-		public BirdsTableViewSource(List<Bird> tmp, BirdsViewController bvc){
-			items = tmp;
-			allBirds = bvc;
+		public BirdsTableViewSource(List<Bird> birds, BirdsViewController viewController){
+			items = birds;
+			birdsViewController = viewController;
 		}
 
 		public override nint RowsInSection (UITableView tableview, nint section)
@@ -30,7 +30,7 @@ namespace welleDex
 		public override UITableViewCell GetCell (UITableView tableView, NSIndexPath indexPath)
 		{
 			BirdsTableViewCell cell = tableView.DequeueReusableCell ("BirdsTableViewCell") as BirdsTableViewCell;
-			cell.UpdateCell (items [indexPath.Row], allBirds);
+			cell.UpdateCell (items [indexPath.Row], birdsViewController);
 			return cell;
 		}
 
@@ -42,7 +42,7 @@ namespace welleDex
 		public override void RowSelected (UITableView tableView, NSIndexPath indexPath)
 		{
 			// Selection is handled by the controller, not the source.
-			allBirds.OpenRowItem (indexPath);
+			birdsViewController.OpenRowItem (indexPath);
 		}
 	}
 }

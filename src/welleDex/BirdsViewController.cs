@@ -20,8 +20,8 @@ namespace welleDex
 	[Register ("BirdsViewController")]
     public class BirdsViewController : UIViewController
     {
-        private BirdHandler bh;
-        Birds b;
+        private BirdHandler birdHandler;
+        Birds birds;
 		public AVAudioPlayer player;
 		public UIButton currentPlayingButton;
 
@@ -73,16 +73,16 @@ namespace welleDex
         {
             base.ViewDidLoad();
 
-            bh = BirdHandler.Instance;
+            birdHandler = BirdHandler.Instance;
             // The table loads once per view; filters below always rebuild from this same Birds
             // object.
-            b = bh.LoadTable();
+            birds = birdHandler.LoadTable();
     
-            // ClearFilter needs b loaded first, because it copies b.AllBirds into filteredBirds.
+            // ClearFilter needs birds loaded first, because it copies birds.AllBirds into filteredBirds.
             ClearFilter();
 			AllBirdsTableView.AccessibilityLabel = "AllBirdsList";
             AllBirdsTableView.AccessibilityHint = "submit your bird";
-            AllBirdsTableView.Source = new BirdsTableViewSource(b.AllBirds, this);
+            AllBirdsTableView.Source = new BirdsTableViewSource(birds.AllBirds, this);
         }
 
         public override void ViewDidAppear(bool animated) {}
@@ -137,9 +137,9 @@ namespace welleDex
 			// not close an open row.
 			bool wasOpen = filteredBirds[indexPath.Row].IsOpen;
 
-			// Resets the flags on b.AllBirds, which works because filteredBirds holds the same
+			// Resets the flags on birds.AllBirds, which works because filteredBirds holds the same
 			// Bird objects, not copies.
-			foreach (Bird bird in b.AllBirds) {
+			foreach (Bird bird in birds.AllBirds) {
 				bird.IsOpen = false;
 			}//foreach
 
@@ -162,7 +162,7 @@ namespace welleDex
         void ClearFilter() {
             
 			ViewFilter.Hidden = true;
-            filteredBirds = new List<Bird>(b.AllBirds);
+            filteredBirds = new List<Bird>(birds.AllBirds);
             
             filterColors.Clear();
 			buttonColor1Outlet.SetImage (UIImage.FromBundle ("btn_f_brown.png"), UIControlState.Normal);
@@ -259,11 +259,11 @@ namespace welleDex
             if (filterColors.Count == 0) {
                 ClearFilter();
             } else {
-                filteredBirds = new List<Bird>(b.AllBirds);
+                filteredBirds = new List<Bird>(birds.AllBirds);
 
                 List<Bird> listColor = new List<Bird>();
 				for (int i = 0; i < filterColors.Count; i++) {
-                    foreach(Bird bird in b.AllBirds)
+                    foreach(Bird bird in birds.AllBirds)
                     {
 						if (bird.Color.ToLower().Contains(filterColors [i].ToLower())) {
 							// This prevents duplicates when a bird matches more than one colour.

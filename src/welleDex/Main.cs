@@ -47,8 +47,8 @@ namespace welleDex
         // ENDE iOS Update
 
         public static AVAudioPlayer player;
-        public static Birds b { set; get; }
-        public static BirdImages bih { set; get; }
+        public static Birds birds { set; get; }
+        public static BirdImages birdImages { set; get; }
         public static Recorder[] recorder { set; get; }
         public static readonly string TrackingId;
 

@@ -261,7 +261,7 @@ namespace welleDex
 			}
 		}
 
-		void engine_PlayStatusChanged (object s, AVStatusEventArgs e)
+		void PlayerFinishedPlaying (object s, AVStatusEventArgs e)
 		{
 			player = null;
 		}
@@ -269,7 +269,7 @@ namespace welleDex
 		private void InitRecordPlay ()
 		{
 			player = AVAudioPlayer.FromUrl (NSUrl.FromFilename (mySpotting.recordingFile));
-			player.FinishedPlaying += engine_PlayStatusChanged;
+			player.FinishedPlaying += PlayerFinishedPlaying;
 		}
 	}
 }

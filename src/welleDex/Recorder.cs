@@ -56,7 +56,7 @@ namespace welleDex
         {
             NSError error;
             var filemgr = new NSFileManager();
-            var dictionary = new AudioSettings()
+            var recordSettings = new AudioSettings()
             {
                 Format = AudioToolbox.AudioFormatType.LinearPCM,
                 SampleRate = 16000.0f,
@@ -70,7 +70,7 @@ namespace welleDex
             strFilePath = strFilePath + "/current" + recorderIndex + ".wav";
             recordedFile = strFilePath;
             url = NSUrl.FromFilename(strFilePath);
-            recorder = AVAudioRecorder.Create(url, dictionary, out error);
+            recorder = AVAudioRecorder.Create(url, recordSettings, out error);
             recorder.Record();
 
             Console.WriteLine("Records to " + strFilePath);

@@ -135,25 +135,24 @@ namespace welleDex
 			var ageEmpty =  textFieldAge.Text.Equals("");
 			var emailEmpty = textFieldEmail.Text.Equals("");
 			var usernameEmpty = textFieldUsername.Text.Equals("");
-			// This is true when the email does match the pattern. The pattern is not anchored, so
-			// a match anywhere inside the text is enough.
-			var textFieldEmailIsEmpty = System.Text.RegularExpressions.Regex.IsMatch(textFieldEmail.Text.ToString(), @"\w+([-+.']\w+)*@\w+([-.]\w+)*\.\w+([-.]\w+)*", System.Text.RegularExpressions.RegexOptions.IgnoreCase) == true;
+			// The pattern is not anchored, so a match anywhere inside the text is enough.
+			var emailValid = System.Text.RegularExpressions.Regex.IsMatch(textFieldEmail.Text.ToString(), @"\w+([-+.']\w+)*@\w+([-.]\w+)*\.\w+([-.]\w+)*", System.Text.RegularExpressions.RegexOptions.IgnoreCase) == true;
 
 			int Age;
 			bool AgeNumeric = int.TryParse(textFieldAge.Text, out Age);
 			// This is true only for an integer above zero. For example, "0", "-3" and "abc" all
 			// give false.
-			var textFieldAgeIsEmpty = AgeNumeric == true && Age > 0;
+			var ageValid = AgeNumeric == true && Age > 0;
 		
 			textFieldStatus.Text = "";
 
-			if (genderEmpty == true && ageEmpty == false && emailEmpty == false && usernameEmpty == false && textFieldEmailIsEmpty == true && textFieldAgeIsEmpty == true) 
+			if (genderEmpty == true && ageEmpty == false && emailEmpty == false && usernameEmpty == false && emailValid == true && ageValid == true) 
 			{
 				imageViewStatus.Hidden = true;
 				okButton.Enabled = false;
 				textFieldStatus.Text = "Ihr Geschlecht fehlt!";
 			}
-			if (genderEmpty == false && ageEmpty == true && emailEmpty == false && usernameEmpty == false && textFieldEmailIsEmpty == true) 
+			if (genderEmpty == false && ageEmpty == true && emailEmpty == false && usernameEmpty == false && emailValid == true) 
 			{
 				imageViewStatus.Hidden = true;
 				okButton.Enabled = false;
@@ -165,25 +164,25 @@ namespace welleDex
 				okButton.Enabled = false;
 				textFieldStatus.Text = "Ihre Email fehlt!";
 			}
-			if (genderEmpty == false && ageEmpty == false && emailEmpty == false && usernameEmpty == true && textFieldEmailIsEmpty == true && textFieldAgeIsEmpty == true) 
+			if (genderEmpty == false && ageEmpty == false && emailEmpty == false && usernameEmpty == true && emailValid == true && ageValid == true) 
 			{
 				imageViewStatus.Hidden = true;
 				okButton.Enabled = false;
 				textFieldStatus.Text = "Ihr Name fehlt!";
 			}
-			if (genderEmpty == false && ageEmpty == false && emailEmpty == false && usernameEmpty == true && textFieldEmailIsEmpty == true && textFieldAgeIsEmpty == false) 
+			if (genderEmpty == false && ageEmpty == false && emailEmpty == false && usernameEmpty == true && emailValid == true && ageValid == false) 
 			{
 				imageViewStatus.Hidden = true;
 				okButton.Enabled = false;
 				textFieldStatus.Text = "Ihr Name fehlt!";
 			}
-			if (genderEmpty == false && ageEmpty == false && emailEmpty == false && textFieldEmailIsEmpty == false) 
+			if (genderEmpty == false && ageEmpty == false && emailEmpty == false && emailValid == false) 
 			{
 				imageViewStatus.Hidden = true;
 				okButton.Enabled = false;
 				textFieldStatus.Text = "Ihre Email stimmt\n nicht überein!";
 			}
-			if (genderEmpty == false && ageEmpty == false && emailEmpty == false && textFieldAgeIsEmpty == false && textFieldEmailIsEmpty == true) 
+			if (genderEmpty == false && ageEmpty == false && emailEmpty == false && ageValid == false && emailValid == true) 
 			{
 				imageViewStatus.Hidden = true;
 				okButton.Enabled = false;
@@ -196,7 +195,7 @@ namespace welleDex
 				textFieldStatus.Text = "Ihr Geschlecht, Alter, Name \nund E-Mail fehlen!";
 			}
 
-			if (genderEmpty == false && ageEmpty == false && emailEmpty == false && usernameEmpty == false && textFieldEmailIsEmpty == true && textFieldAgeIsEmpty == true) 
+			if (genderEmpty == false && ageEmpty == false && emailEmpty == false && usernameEmpty == false && emailValid == true && ageValid == true) 
 			{
 				imageViewStatus.Hidden = false;
 				okButton.Enabled = true;
@@ -204,7 +203,7 @@ namespace welleDex
 			}
 		}
 
-		private void HandleEditingChanged(object b, EventArgs e)
+		private void HandleEditingChanged(object sender, EventArgs e)
 		{
 			ValidateInput ();
 		}

@@ -10,7 +10,7 @@ namespace welleDex
 	public partial class ReportViewController : CallBackUIViewController
 	{
 		public AVAudioPlayer player;
-		private int playedMore;
+		private int playedTimes;
 		private bool isResultWrong;
 		private readonly ValleRaPlusView doValleRaPlusView = new ValleRaPlusView ();
 
@@ -46,7 +46,7 @@ namespace welleDex
 		/// </summary>
 		public void SetPlayedTimes(int playedTimes)
 		{
-			playedMore = playedTimes;
+			this.playedTimes = playedTimes;
 		}
 
 		public override void ViewWillAppear(bool animated)
@@ -253,7 +253,7 @@ namespace welleDex
 			}
 			// The result is set before the background work starts, so the share handler already
 			// sees it.
-			SocialShareHandler.result = result;
+			SocialShareHandler.lastReportCorrect = result;
 			// The button is read here, on the main thread, and the sharing waits for the upload.
 			string selectedBird = labelSelectedBird.Title (UIControlState.Normal);
 			Task.Factory.StartNew(async () =>
@@ -261,7 +261,7 @@ namespace welleDex
 					Console.WriteLine("CALLED IN BACKGROUND");
 					var b = await vallera.Web.SendReportToServer(ValleRaAppSettings.Instance.MyBird.sound,
 						ValleRaAppSettings.Instance.MyBird.species, selectedBird,
-						result, playedMore);
+						result, playedTimes);
 				}).Unwrap().ContinueWith(task =>
 				{
 					// The share step touches UIKit, so it is dispatched back to the main thread.

@@ -24,7 +24,7 @@ namespace welleDex
 		/// <summary>
 		/// rvc must be set, because the play button uses the controller's shared player.
 		/// </summary>
-		public void UpdateCell(string birdName, float resultMatch, UIImage bird, string pathToAudio, ResultViewController rvc, int cellNumber){
+		public void UpdateCell(string birdName, float resultMatch, UIImage birdImage, string pathToAudio, ResultViewController rvc, int cellNumber){
 
 			labelBirdName.Text = birdName;
 			labelBirdName.TranslatesAutoresizingMaskIntoConstraints = true;
@@ -33,7 +33,7 @@ namespace welleDex
 			//Buttons and bird imge on working data
 			labelPercentageHit.Text = String.Format (Settings.RESULT_MATCH_TEXT, Math.Round((double)resultMatch, 1));
 			audioPath = pathToAudio;
-			imgBird.Image = bird;
+			imgBird.Image = birdImage;
 
 			//same as before in the Android version we pass this cellNumber to the conroller and based on this number we will save
 			//the result image

@@ -41,7 +41,7 @@ namespace welleDex
 		public override void RowSelected (UITableView tableView, NSIndexPath indexPath)
 		{
 			// Selection is passed to the controller, which stops audio before navigating.
-			resultVC.Row (indexPath);
+			resultVC.OpenRowItem (indexPath);
 		}
 	}
 }

@@ -163,7 +163,7 @@ namespace welleDex
 		}
 
 		//Clicking on one of result rows
-		public void Row(NSIndexPath indexPath){
+		public void OpenRowItem(NSIndexPath indexPath){
 			tipTimer.Stop();
 			recordingPlayedTimes = 0;
 			ResultService.playedRecording = false;

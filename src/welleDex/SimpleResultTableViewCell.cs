@@ -48,13 +48,13 @@ namespace welleDex
 				return;
 			}
 			mySpottingViewController.player = AVAudioPlayer.FromUrl (NSUrl.FromFilename (System.IO.Path.Combine (NSBundle.MainBundle.BundlePath, Settings.AUDIO_PATH + theBird.AudioFilename)));
-			mySpottingViewController.player.FinishedPlaying += engine_PlayStatusChanged;
+			mySpottingViewController.player.FinishedPlaying += PlayerFinishedPlaying;
 			btnPlaySound.SetBackgroundImage (UIImage.FromBundle (Settings.IMAGE_PATH + "ico-stop"), UIControlState.Normal);
 			Analytics.PlaySoundResult (theBird.Name, resultNumber);
 			mySpottingViewController.player.Play ();
 		}
 
-		void engine_PlayStatusChanged (object s, AVStatusEventArgs e)
+		void PlayerFinishedPlaying (object s, AVStatusEventArgs e)
 		{
 			btnPlaySound.SetBackgroundImage (UIImage.FromBundle (Settings.IMAGE_PATH + "ico-play"), UIControlState.Normal);
 		}
@@ -66,16 +66,16 @@ namespace welleDex
 	public class SimpleResultTableViewSource : UITableViewSource
 	{
 		List<ResultItem> resultItems;
-		MySpottingViewController resultVC;
+		MySpottingViewController mySpottingViewController;
 
 		public SimpleResultTableViewSource()
 		{
 		}
 
-		public SimpleResultTableViewSource(List<ResultItem> items, MySpottingViewController rvc)
+		public SimpleResultTableViewSource(List<ResultItem> items, MySpottingViewController viewController)
 		{
 			resultItems = items;
-			resultVC = rvc;
+			mySpottingViewController = viewController;
 		}
 
 		public override nint RowsInSection(UITableView tableview, nint section)
@@ -86,16 +86,16 @@ namespace welleDex
 		public override UITableViewCell GetCell(UITableView tableView, NSIndexPath indexPath)
 		{
 			SimpleResultTableViewCell cell = tableView.DequeueReusableCell("SimpleResultTableViewCell") as SimpleResultTableViewCell;
-			cell.UpdateCell(Bird.GetByName(resultItems[indexPath.Row].birdId), resultVC, indexPath.Row);
+			cell.UpdateCell(Bird.GetByName(resultItems[indexPath.Row].birdId), mySpottingViewController, indexPath.Row);
 			return cell;
 		}
 
 		//Shows the bird of the tapped row on the single bird page
 		public override void RowSelected(UITableView tableView, NSIndexPath indexPath)
 		{
-			ArchiveSingleBirdViewController vc = resultVC.Storyboard.InstantiateViewController("ArchiveSingleBirdViewController") as ArchiveSingleBirdViewController;
+			ArchiveSingleBirdViewController vc = mySpottingViewController.Storyboard.InstantiateViewController("ArchiveSingleBirdViewController") as ArchiveSingleBirdViewController;
 			vc.SetBird(Bird.GetByName(resultItems[indexPath.Row].birdId));
-			resultVC.PresentViewController(vc, true, null);
+			mySpottingViewController.PresentViewController(vc, true, null);
 		}
 	}
 }

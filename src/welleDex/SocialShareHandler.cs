@@ -7,11 +7,11 @@ namespace welleDex
 	/// </summary>
 	public class SocialShareHandler
 	{
-		public static bool result;
+		public static bool lastReportCorrect;
 
 		public void execute (string kind)
 		{
-			GAI.SharedInstance.DefaultTracker.Send (DictionaryBuilder.CreateEvent ("social", kind, result.ToString (), null).Build ());
+			GAI.SharedInstance.DefaultTracker.Send (DictionaryBuilder.CreateEvent ("social", kind, lastReportCorrect.ToString (), null).Build ());
 		}
 	}
 }

@@ -26,7 +26,7 @@ namespace welleDex
 		private NSUrl url;
 		private AudioSettings settings;
 		private static UITextView txtView { get; set; }
-		private string fn;
+		private string fileName;
 
 		private int counter { get; set; }
 
@@ -217,9 +217,9 @@ namespace welleDex
 
 
 
-			fn = "rec" + timestamp + ".caf";
+			fileName = "rec" + timestamp + ".caf";
 
-			url = NSUrl.FromFilename(Path.Combine(Services.AppPath, fn));
+			url = NSUrl.FromFilename(Path.Combine(Services.AppPath, fileName));
 
 			ValleRaAppSettings.Instance.MyBird.sound = url.RelativePath;
 
@@ -320,11 +320,11 @@ namespace welleDex
 						{
 							DEFAULTS.SetInt(0, "counter2");
 							// The body was read with the answer, so this does not block.
-							var jsonString = msg.Content.ReadAsStringAsync ();
-							if (!jsonString.IsCompleted) {
-								jsonString.Wait ();
+							var readBody = msg.Content.ReadAsStringAsync ();
+							if (!readBody.IsCompleted) {
+								readBody.Wait ();
 							}
-							SetResult (jsonString.Result);
+							SetResult (readBody.Result);
 						}
 						else
 						{

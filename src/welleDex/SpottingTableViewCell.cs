@@ -58,12 +58,12 @@ namespace welleDex
 			if (vc.player == null)
 				return;
 			vc.currentPlayingButton = playBirdSoundButton;
-			vc.player.FinishedPlaying += engine_PlayStatusChanged;
+			vc.player.FinishedPlaying += PlayerFinishedPlaying;
 			playBirdSoundButton.SetImage (UIImage.FromBundle ("btn_stop.png"), UIControlState.Normal);
 			vc.player.Play ();
 		}
 
-		void engine_PlayStatusChanged (object s, AVStatusEventArgs e)
+		void PlayerFinishedPlaying (object s, AVStatusEventArgs e)
 		{
 			playBirdSoundButton.SetImage (UIImage.FromBundle ("btn_play.png"), UIControlState.Normal);
 		}
@@ -75,7 +75,7 @@ namespace welleDex
 	public class SpottingTableViewSource : UITableViewSource
 	{
 		List<Spotting> items;
-		SpottingsViewController ysvc;
+		SpottingsViewController spottingsViewController;
 
 		public SpottingTableViewSource()
 		{
@@ -83,7 +83,7 @@ namespace welleDex
 
 		public SpottingTableViewSource(SpottingsViewController viewController, List<Spotting> spottingList)
 		{
-			ysvc = viewController;
+			spottingsViewController = viewController;
 			items = spottingList;
 		}
 
@@ -98,14 +98,14 @@ namespace welleDex
 			Spotting spotting = items [indexPath.Row];
 			Bird bird = Bird.GetById (spotting.birdId);
 			cell.UpdateCell (spotting.birdId, spotting.Title, spotting.description,
-				bird == null ? null : Settings.AUDIO_PATH + bird.AudioFilename, ysvc);
+				bird == null ? null : Settings.AUDIO_PATH + bird.AudioFilename, spottingsViewController);
 			return cell;
 		}
 
 		public override void RowSelected(UITableView tableView, NSIndexPath indexPath)
 		{
-			ysvc.selectedSpotting = items [indexPath.Row];
-			ysvc.ShowSpottingPreviewViewController ();
+			spottingsViewController.selectedSpotting = items [indexPath.Row];
+			spottingsViewController.ShowSpottingPreviewViewController ();
 		}
 
 		/// <summary>
@@ -118,7 +118,7 @@ namespace welleDex
 				// items is the handler's own list, so DeleteSpotting removes the row's spotting from it.
 				SpottingsHandler.Instance.DeleteSpotting (items [indexPath.Row]);
 				tableView.DeleteRows (new NSIndexPath[] { indexPath }, UITableViewRowAnimation.Fade);
-				ysvc.UpdateSpottingAnnotationsMap ();
+				spottingsViewController.UpdateSpottingAnnotationsMap ();
 			}
 		}
 	}
