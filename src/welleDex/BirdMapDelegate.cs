@@ -69,7 +69,7 @@ namespace welleDex
 			// annotation.bird. The spotting is selected before its page opens.
 			parent.SetCurrentSelectedSpottingAndBird(((BirdSpottingAnnotation)view.Annotation).spotting, vallera.Bird.GetById(((BirdSpottingAnnotation)view.Annotation).spotting.birdId));
 
-			((SpottingsViewController)parent).ShowSpottingPreviewViewController();
+			parent.ShowSpottingPreviewViewController();
 
 			birdView.Dismiss ();
 		}

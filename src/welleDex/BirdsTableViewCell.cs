@@ -28,9 +28,8 @@ namespace welleDex
 			nfloat width = UIScreen.MainScreen.Bounds.Width;
 
 			//Take images according to the bird and set UIImage on the cell
-			String pathToImage = Settings.IMAGE_PATH + bird.ImageFilename;
-			ImageBird.Image = UIImage.FromBundle (pathToImage);
-			pathToAudio = (string)bird.AudioFilename;
+			ImageBird.Image = UIImage.FromBundle (Settings.IMAGE_PATH + bird.ImageFilename);
+			pathToAudio = bird.AudioFilename;
 			birdsViewController = bvc;
 			playBirdSoundButton.Hidden = !bird.IsOpen;
 

@@ -243,8 +243,7 @@ namespace welleDex
 		[Action ("btnStartAppAction:")]
 		void btnStartAppAction(NSObject sender)
 		{
-			var logoURL = NSUrl.FromString("http://www.studio.example");
-			UIApplication.SharedApplication.OpenUrl(logoURL);
+			UIApplication.SharedApplication.OpenUrl(NSUrl.FromString("http://www.studio.example"));
 		}
 
 		[Action ("btnClickLogoAction:")]
@@ -313,9 +312,7 @@ namespace welleDex
         }
 
 		void SetStartRecordingTimestamp() {
-			// Get data for a specific date
-			DateTime dt = DateTime.Now;
-			recordingStartTime = dt.ToString();
+			recordingStartTime = DateTime.Now.ToString();
 		}
 
 		void StartAnimation () {
@@ -404,8 +401,7 @@ namespace welleDex
 		{
 
 
-			var logoURL = NSUrl.FromString("http://www.birdsong.example/plus/");
-			UIApplication.SharedApplication.OpenUrl(logoURL);
+			UIApplication.SharedApplication.OpenUrl(NSUrl.FromString("http://www.birdsong.example/plus/"));
 		}
 
 		void ReleaseDesignerOutlets()

@@ -70,7 +70,7 @@ namespace welleDex
 				ValleRaAppSettings.Instance.Customer.gender = e.SelectedValue;
 				btnGender.SetTitle(ValleRaAppSettings.Instance.Customer.gender, UIControlState.Normal);
 			};
-			SelectBirdViewController pickerController = (SelectBirdViewController)SelectBirdViewController.Create (model);
+			SelectBirdViewController pickerController = SelectBirdViewController.Create (model);
 			this.PresentViewController(pickerController, true, null);
 			// This is set after presentation. It preselects the stored gender, and "male" when
 			// none is stored.
@@ -136,7 +136,7 @@ namespace welleDex
 			var emailEmpty = textFieldEmail.Text.Equals("");
 			var usernameEmpty = textFieldUsername.Text.Equals("");
 			// The pattern is not anchored, so a match anywhere inside the text is enough.
-			var emailValid = System.Text.RegularExpressions.Regex.IsMatch(textFieldEmail.Text.ToString(), @"\w+([-+.']\w+)*@\w+([-.]\w+)*\.\w+([-.]\w+)*", System.Text.RegularExpressions.RegexOptions.IgnoreCase) == true;
+			var emailValid = System.Text.RegularExpressions.Regex.IsMatch(textFieldEmail.Text, @"\w+([-+.']\w+)*@\w+([-.]\w+)*\.\w+([-.]\w+)*", System.Text.RegularExpressions.RegexOptions.IgnoreCase) == true;
 
 			int Age;
 			bool AgeNumeric = int.TryParse(textFieldAge.Text, out Age);
@@ -227,7 +227,7 @@ namespace welleDex
 		/// This condition accepts every input.
 		/// </summary>
 		private static UITextFieldCondition allowInputCondition = (UITextField textField, NSRange range, string input) => {
-			return 0 == 0;
+			return true;
 		};
 
 
@@ -237,7 +237,7 @@ namespace welleDex
 			UIAlertView.Appearance.TintColor = UIColor.Red;
 
 
-			var typedResult = await new UIAlertView(
+			await new UIAlertView(
 				"Hinweis", 
 				"Die Angabe einer gültigen Email \nAdresse ist erforderlich um aktuelle \nApp-Informationen zu erhalten.",
 				null,

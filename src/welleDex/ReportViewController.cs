@@ -259,7 +259,7 @@ namespace welleDex
 			Task.Factory.StartNew(async () =>
 				{
 					Console.WriteLine("CALLED IN BACKGROUND");
-					var b = await vallera.Web.SendReportToServer(ValleRaAppSettings.Instance.MyBird.sound,
+					await vallera.Web.SendReportToServer(ValleRaAppSettings.Instance.MyBird.sound,
 						ValleRaAppSettings.Instance.MyBird.species, selectedBird,
 						result, playedTimes);
 				}).Unwrap().ContinueWith(task =>

@@ -174,7 +174,7 @@ namespace welleDex
 				}
 			}
 			// The row index must match result.Items, which the table source also shows.
-			GoToResult ((ResultItem)result.Items [indexPath.Row]);
+			GoToResult (result.Items [indexPath.Row]);
 		}
 
 		private void GoToResult(ResultItem r){
@@ -184,8 +184,7 @@ namespace welleDex
 				PerformSegue(Settings.RETURN_TO_MAIN_SCREEN_FROM_RESULT, this);
 			} else {
 				ArchiveSingleBirdViewController vc = Storyboard.InstantiateViewController ("ArchiveSingleBirdViewController") as ArchiveSingleBirdViewController;
-				Bird b = Bird.GetByName(r.ResultVar);
-				vc.SetBird (b);
+				vc.SetBird (Bird.GetByName(r.ResultVar));
 				NavigationController.PushViewController (vc, true);
 			}
 		}
@@ -294,8 +293,7 @@ namespace welleDex
 			JsonObject jo = result.PrepareForStorage ();
 			resultPost ["ref"] = jo ["name"];
 			resultPost [jo ["name"]] = jo;
-			RestService rest = new RestService (Settings.SUBMIT_URL);
-			rest.executePost (resultPost);
+			new RestService (Settings.SUBMIT_URL).executePost (resultPost);
 			SaveResultInSpotting ();
 		}
 

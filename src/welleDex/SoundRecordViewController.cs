@@ -224,8 +224,7 @@ namespace welleDex
 			ValleRaAppSettings.Instance.MyBird.sound = url.RelativePath;
 
 
-			NSDictionary dic = new NSDictionary ();
-			settings = new AudioSettings (dic);
+			settings = new AudioSettings (new NSDictionary ());
 
 			// The recording format is 44.1 kHz, mono, linear PCM.
 			settings.SampleRate = 44100.0f;
@@ -365,9 +364,9 @@ namespace welleDex
 		
 		private void SetUpResult()
 		{
-			var t = Task.Run (delegate() {
+			Task.Run (delegate() {
 				InvokeOnMainThread (() => {
-					var result = new AlertSubmit().ShowAlert(GlobalResources.Instance.DialogResultTryAgain);
+					new AlertSubmit().ShowAlert(GlobalResources.Instance.DialogResultTryAgain);
 
 					DEFAULTS.SetInt(DEFAULTS.GetInt("counter") + 1, "counter");
 					LogHandlerIOS.Info(DEFAULTS.GetInt("counter"));
