@@ -42,9 +42,7 @@ namespace welleDex
         public static double latitude { set; get; }
         public static double longitude { set; get; }
 
-        // iOS Update
         public InAppPurchaseManager PurchaseManager;
-        // ENDE iOS Update
 
         public static AVAudioPlayer player;
         public static Birds birds { set; get; }
