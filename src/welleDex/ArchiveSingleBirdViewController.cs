@@ -102,7 +102,7 @@ namespace welleDex
 			// The first tap creates the player. If the file cannot be opened, FromUrl gives null
 			// and the tap does nothing.
 			if (player == null) {
-				player = AVAudioPlayer.FromUrl(NSUrl.FromFilename(Settings.AUDIO_PATH + "" + bird.AudioFilename));
+				player = AVAudioPlayer.FromUrl(NSUrl.FromFilename(Settings.AUDIO_PATH + bird.AudioFilename));
 				if (player != null) {
 					player.FinishedPlaying += (object s, AVStatusEventArgs e) => {
 						btnSingleBirdPlaySound.SetBackgroundImage(UIImage.FromBundle(Settings.IMAGE_PATH + "ico-play-128"), UIControlState.Normal);
