@@ -30,10 +30,10 @@ namespace welleDex
 		/// Cells are reused, so every field a cell shows must be set here on each call and not only
 		/// once.
 		/// </summary>
-		public void UpdateCell(Bird bird, MySpottingViewController mysvc, int cellNumber)
+		public void UpdateCell(Bird bird, MySpottingViewController viewController, int cellNumber)
 		{
 			theBird = bird;
-			mySpottingViewController = mysvc;
+			mySpottingViewController = viewController;
 			resultNumber = cellNumber;
 			labelTitle.Text = bird.Name;
 			btnPlaySound.SetBackgroundImage (UIImage.FromBundle (Settings.IMAGE_PATH + "ico-play"), UIControlState.Normal);

@@ -31,7 +31,7 @@ namespace welleDex
 		{
 		}
 
-		public void UpdateCell(string birdId, string title, string description, string audioPath, SpottingsViewController ssvc)
+		public void UpdateCell(string birdId, string title, string description, string audioPath, SpottingsViewController viewController)
 		{
 			Bird bird = Bird.GetById (birdId);
 			if (bird != null)
@@ -39,7 +39,7 @@ namespace welleDex
 			labelTitle.Text = title;
 			labelDescription.Text = description;
 			pathToAudio = audioPath;
-			spottingsViewController = ssvc;
+			spottingsViewController = viewController;
 		}
 
 		/// <summary>
