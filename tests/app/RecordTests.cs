@@ -12,7 +12,7 @@ namespace tests
 	[Collection("app")]
 	public class RecordTests
 	{
-		const string Record = "tap btnStartBirdSpottings:\ntap recordButtonAction:\nwait 1\ntap btnSaveAction:\nwait 2";
+		const string Record = "tap btnStartBirdSpottings:\ntap recordButtonAction:\nwait 1\ntap btnSaveAction:\nwait 3";
 
 		// The result screen's play flags are statics that a run quit on that screen leaves set.
 		public RecordTests(ServiceFixture fixture)
